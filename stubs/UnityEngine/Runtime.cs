@@ -1,0 +1,76 @@
+// Stand-in for UnityEngine.Time, Debug, Input, KeyCode, Screen and the inspector attributes (Unity engine is not on this machine).
+using System;
+using System.Collections.Generic;
+
+namespace UnityEngine
+{
+	public static class Time
+	{
+		internal static double timeD;
+		public static float time => (float)timeD;
+		public static float deltaTime { get; internal set; }
+		public static int frameCount { get; internal set; }
+	}
+
+	/// <summary>Writes to the console; errors and exceptions are also kept in Player.errors.</summary>
+	public static class Debug
+	{
+		public static void Log(object message) { Console.WriteLine(message); }
+		public static void LogWarning(object message) { Console.WriteLine("Warning: " + message); }
+		public static void LogError(object message) { Player.errors.Add(Convert.ToString(message)); Console.Error.WriteLine("Error: " + message); }
+		public static void LogException(Exception exception) { Player.errors.Add(exception.ToString()); Console.Error.WriteLine(exception); }
+	}
+
+	public enum KeyCode { None = 0, Escape = 27 }
+
+	/// <summary>Mouse and key state of the current frame, set by the host through Player.</summary>
+	public static class Input
+	{
+		internal static bool mouseDown, mouseHeld, mouseUp;
+		internal static readonly HashSet<KeyCode> keysDown = new HashSet<KeyCode>(), keysHeld = new HashSet<KeyCode>(), keysUp = new HashSet<KeyCode>();
+
+		public static Vector3 mousePosition { get; internal set; }
+		public static bool multiTouchEnabled { get; set; } = true;
+		public static bool GetMouseButtonDown(int button) { return button == 0 && mouseDown; }
+		public static bool GetMouseButton(int button) { return button == 0 && mouseHeld; }
+		public static bool GetMouseButtonUp(int button) { return button == 0 && mouseUp; }
+		public static bool GetKeyDown(KeyCode key) { return keysDown.Contains(key); }
+		public static bool GetKey(KeyCode key) { return keysHeld.Contains(key); }
+		public static bool GetKeyUp(KeyCode key) { return keysUp.Contains(key); }
+
+		internal static void EndFrame() { mouseDown = mouseUp = false; keysDown.Clear(); keysUp.Clear(); }
+		internal static void Clear() { EndFrame(); mouseHeld = false; keysHeld.Clear(); mousePosition = Vector3.zero; multiTouchEnabled = true; }
+	}
+
+	public static class Screen
+	{
+		public static int width { get; internal set; } = 1280;
+		public static int height { get; internal set; } = 720;
+		public static void SetResolution(int width, int height, bool fullscreen) { Screen.width = width; Screen.height = height; }
+	}
+
+	public class PropertyAttribute : Attribute { }
+
+	public sealed class HeaderAttribute : PropertyAttribute
+	{
+		public readonly string header;
+		public HeaderAttribute(string header) { this.header = header; }
+	}
+
+	public sealed class RangeAttribute : PropertyAttribute
+	{
+		public readonly float min, max;
+		public RangeAttribute(float min, float max) { this.min = min; this.max = max; }
+	}
+
+	[AttributeUsage(AttributeTargets.Class)] public sealed class DisallowMultipleComponent : Attribute { }
+
+	/// <summary>AddComponent adds the required components first (a RectTransform replaces the Transform).</summary>
+	[AttributeUsage(AttributeTargets.Class, AllowMultiple = true)]
+	public sealed class RequireComponent : Attribute
+	{
+		public Type m_Type0, m_Type1;
+		public RequireComponent(Type requiredComponent) { m_Type0 = requiredComponent; }
+		public RequireComponent(Type requiredComponent, Type requiredComponent2) { m_Type0 = requiredComponent; m_Type1 = requiredComponent2; }
+	}
+}
