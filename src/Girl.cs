@@ -199,9 +199,8 @@ public class Girl : CharactorBase
     public bool needShowStarUp = false;
 
     /// <summary>
-    /// Stars stop growing once they reach 100. A big star is only granted when the count lands on
-    /// exactly 100, so an increment that jumps past 100 (for example 98 + 5) never grants one and
-    /// blocks any further increase.
+    /// Stars stop growing once they reach 100. The increment that reaches or passes 100 (for
+    /// example 90 + 15) grants one big star, at most three in all.
     /// </summary>
     public void IncreasStar(int increasCount = 1) {
         if (_starCount >= 100)
@@ -211,7 +210,7 @@ public class Girl : CharactorBase
 
         _starCount += increasCount;
 
-        if (_starCount == 100) {
+        if (_starCount >= 100) {
             bigStarCount++;
             // bigStarCount is clamped to 3 after the increment, so extra completions beyond that
             // only set the show flag again.

@@ -1,0 +1,22 @@
+using UnityEngine;
+
+/// <summary>
+/// Pop-up (Prefabs/RateUsView): rate opens the store page and remembers that the game was rated;
+/// later just closes.
+/// </summary>
+public class RateUsView : MonoBehaviour
+{
+	public void OnRate ()
+	{
+		Application.OpenURL (UnlockManager.downloadLink);
+		UnlockManager.instance.SaveRateused ();
+		OnClose ();
+	}
+
+	public void OnClose ()
+	{
+		AudioManager.Instance.PlaySoundEffect ("Sounds/UI/button_common");
+		SendMessageUpwards ("OnHidePop", SendMessageOptions.DontRequireReceiver);
+		Destroy (gameObject);
+	}
+}
