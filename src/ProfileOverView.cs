@@ -77,7 +77,6 @@ public class ProfileOverView : MonoBehaviour
 
 	public void OnClose ()
 	{
-		AudioManager.Instance.PlaySoundEffect ("Sounds/UI/button_common");
 		SendMessageUpwards (_isSkill ? "OnSkillHide" : "OnHidePop", SendMessageOptions.DontRequireReceiver);
 		Destroy (gameObject);
 	}

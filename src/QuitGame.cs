@@ -7,7 +7,6 @@ public class QuitGame : MonoBehaviour
 {
 	public void Show ()
 	{
-		AudioManager.Instance.PlaySoundEffect ("Sounds/UI/pop up open");
 		gameObject.SetActive (true);
 	}
 

@@ -17,7 +17,6 @@ public class RankView : MonoBehaviour
 
 	public void OnClose ()
 	{
-		AudioManager.Instance.PlaySoundEffect ("Sounds/UI/button_common");
 		SendMessageUpwards ("OnHidePop", SendMessageOptions.DontRequireReceiver);
 		Destroy (gameObject);
 	}

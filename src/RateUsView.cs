@@ -15,7 +15,6 @@ public class RateUsView : MonoBehaviour
 
 	public void OnClose ()
 	{
-		AudioManager.Instance.PlaySoundEffect ("Sounds/UI/button_common");
 		SendMessageUpwards ("OnHidePop", SendMessageOptions.DontRequireReceiver);
 		Destroy (gameObject);
 	}

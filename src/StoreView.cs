@@ -35,7 +35,6 @@ public class StoreView : MonoBehaviour
 
 	void Buy (string productId, System.Action save)
 	{
-		AudioManager.Instance.PlaySoundEffect ("Sounds/UI/button_common");
 		PluginManager.Instance.Purchase (productId, (bool paid) => {
 			if (!paid) {
 				return;
@@ -49,7 +48,6 @@ public class StoreView : MonoBehaviour
 
 	public void OnClose ()
 	{
-		AudioManager.Instance.PlaySoundEffect ("Sounds/UI/button_common");
 		if (_onClose != null) {
 			_onClose ();
 		}
