@@ -359,12 +359,12 @@ public class Stage1 : StageBase
 
         AudioManager.Instance.PlayBgMusic("Sounds/BGM/6 - makeup",true);
         ModuleManager.Instance.EnterModule("dailycare1.0_core_makeup", false);
-        // When the girl needs no async init, the loading overlay hides right away (Init would
-        // return at once, its target of 0 being reached already).
+        // When the girl needs no async init, Init is called once here, reaching the target of 0
+        // right away and hiding the loading overlay.
         _initCount = girl.StageNeedInitCount();
         if (_initCount == 0)
         {
-            loading.SetActive(false);
+            Init();
         }
         // Six entries, one per Tools value, indexed by _curTool.
         _isStepFinish = new bool[6];
