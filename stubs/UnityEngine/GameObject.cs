@@ -210,6 +210,9 @@ namespace UnityEngine
 
 		public T GetComponentInChildren<T>(bool includeInactive = false)
 		{
+			// As in Unity, the object it is called on is searched even when inactive.
+			T own = GetComponent<T>();
+			if (own != null) return own;
 			T[] found = GetComponentsInChildren<T>(includeInactive);
 			return found.Length > 0 ? found[0] : default(T);
 		}
