@@ -16,7 +16,7 @@ namespace UnityEngine
 		public static RuntimePlatform platform => RuntimePlatform.Android;
 		public static string dataPath { get; internal set; } = Path.Combine(tempRoot, "data");
 		public static string streamingAssetsPath => "jar:file://" + dataPath + "!/assets";
-		public static string persistentDataPath { get; internal set; } = Path.Combine(tempRoot, "persistent");
+		public static string persistentDataPath { get; } = Path.Combine(tempRoot, "persistent");
 		public static int targetFrameRate { get; set; } = -1;
 
 		/// <summary>Recorded in Player.openedURLs; nothing is opened.</summary>

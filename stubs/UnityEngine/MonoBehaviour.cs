@@ -7,7 +7,7 @@ using System.Reflection;
 namespace UnityEngine
 {
 	/// <summary>
-	/// A script. Awake/OnEnable/Start/Update/LateUpdate/OnDisable/OnDestroy are found by name on the
+	/// A script. Awake/OnEnable/Start/Update/OnDisable/OnDestroy are found by name on the
 	/// most derived type (private or not) and called by the engine as Unity does.
 	/// </summary>
 	public class MonoBehaviour : Behaviour

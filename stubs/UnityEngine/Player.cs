@@ -23,7 +23,6 @@ namespace UnityEngine
 		static GameObject mouseTarget;
 
 		public static string dataPath { get { return Application.dataPath; } set { Application.dataPath = value; } }
-		public static string persistentDataPath { get { return Application.persistentDataPath; } set { Application.persistentDataPath = value; } }
 
 		/// <summary>Destroys every object (DontDestroyOnLoad ones too, without callbacks) and clears all engine state.</summary>
 		public static void Reset(string scene = "Launch")
@@ -58,7 +57,7 @@ namespace UnityEngine
 			Resources.assets[path] = asset;
 		}
 
-		/// <summary>One frame: Start, Update, coroutines, Invokes, LateUpdate, end-of-frame coroutines, destroys, scene loads.</summary>
+		/// <summary>One frame: Start, Update, coroutines, Invokes, end-of-frame coroutines, destroys, scene loads.</summary>
 		public static void Frame(float dt = 1f / 60)
 		{
 			Time.frameCount++;
@@ -71,8 +70,6 @@ namespace UnityEngine
 				if (!mb.destroyed && mb.started && mb.isActiveAndEnabled) mb.Call("Update");
 			Coroutine.ResumeAll();
 			MonoBehaviour.RunInvokes();
-			foreach (MonoBehaviour mb in scripts)
-				if (!mb.destroyed && mb.started && mb.isActiveAndEnabled) mb.Call("LateUpdate");
 			Coroutine.EndOfFrame();
 			foreach (Object.Pending p in Object.pendingDestroys.ToArray())
 				if (p.at <= Time.timeD + 1e-6) { Object.pendingDestroys.Remove(p); Object.DestroyNow(p.obj); }
@@ -91,7 +88,7 @@ namespace UnityEngine
 		public static void MouseDown(Vector2 screenPos)
 		{
 			Input.mousePosition = screenPos;
-			Input.mouseDown = Input.mouseHeld = true;
+			Input.mouseDown = true;
 			mouseTarget = HitObject(screenPos);
 			if (mouseTarget != null) mouseTarget.SendMessage("OnMouseDown", SendMessageOptions.DontRequireReceiver);
 		}
@@ -106,16 +103,13 @@ namespace UnityEngine
 		{
 			Input.mousePosition = screenPos;
 			Input.mouseUp = true;
-			Input.mouseHeld = false;
 			GameObject target = mouseTarget;
 			mouseTarget = null;
 			if (target == null) return;
 			target.SendMessage("OnMouseUp", SendMessageOptions.DontRequireReceiver);
-			if (HitObject(screenPos) == target) target.SendMessage("OnMouseUpAsButton", SendMessageOptions.DontRequireReceiver);
 		}
 
-		public static void KeyDown(KeyCode key) { Input.keysDown.Add(key); Input.keysHeld.Add(key); }
-		public static void KeyUp(KeyCode key) { Input.keysUp.Add(key); Input.keysHeld.Remove(key); }
+		public static void KeyUp(KeyCode key) { Input.keysUp.Add(key); }
 
 		/// <summary>The object of the topmost active enabled collider under the point: smallest world z, then the latest created.</summary>
 		static GameObject HitObject(Vector2 screenPos)

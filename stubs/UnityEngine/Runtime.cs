@@ -26,20 +26,17 @@ namespace UnityEngine
 	/// <summary>Mouse and key state of the current frame, set by the host through Player.</summary>
 	public static class Input
 	{
-		internal static bool mouseDown, mouseHeld, mouseUp;
-		internal static readonly HashSet<KeyCode> keysDown = new HashSet<KeyCode>(), keysHeld = new HashSet<KeyCode>(), keysUp = new HashSet<KeyCode>();
+		internal static bool mouseDown, mouseUp;
+		internal static readonly HashSet<KeyCode> keysUp = new HashSet<KeyCode>();
 
 		public static Vector3 mousePosition { get; internal set; }
 		public static bool multiTouchEnabled { get; set; } = true;
 		public static bool GetMouseButtonDown(int button) { return button == 0 && mouseDown; }
-		public static bool GetMouseButton(int button) { return button == 0 && mouseHeld; }
 		public static bool GetMouseButtonUp(int button) { return button == 0 && mouseUp; }
-		public static bool GetKeyDown(KeyCode key) { return keysDown.Contains(key); }
-		public static bool GetKey(KeyCode key) { return keysHeld.Contains(key); }
 		public static bool GetKeyUp(KeyCode key) { return keysUp.Contains(key); }
 
-		internal static void EndFrame() { mouseDown = mouseUp = false; keysDown.Clear(); keysUp.Clear(); }
-		internal static void Clear() { EndFrame(); mouseHeld = false; keysHeld.Clear(); mousePosition = Vector3.zero; multiTouchEnabled = true; }
+		internal static void EndFrame() { mouseDown = mouseUp = false; keysUp.Clear(); }
+		internal static void Clear() { EndFrame(); mousePosition = Vector3.zero; multiTouchEnabled = true; }
 	}
 
 	public static class Screen
