@@ -94,7 +94,7 @@ public class AudioManager : MonoBehaviour
 		if (!_musics.TryGetValue (path, out source)) {
 			return null;
 		}
-		if (source != null && source.isPlaying) {
+		if (source.isPlaying) {
 			return source;
 		}
 		StopMusicByPath (path);
@@ -108,10 +108,8 @@ public class AudioManager : MonoBehaviour
 			return;
 		}
 		_musics.Remove (path);
-		if (source != null) {
-			source.Stop ();
-			Destroy (source);
-		}
+		source.Stop ();
+		Destroy (source);
 	}
 
 	/// <summary>

@@ -51,7 +51,6 @@ public class DynamicAsset : MonoBehaviour
 			if (sr != null)
 				sr.sprite = asset.sprite;
 		}
-		if (onInited != null)
-			onInited.Invoke();
+		onInited.Invoke();
 	}
 }

@@ -31,18 +31,16 @@ public class PaintCompleteChecker : MonoBehaviour
 	/// a round brush at the screen point and returns the (possibly new) grid.
 	/// </summary>
 	public static bool[] Mark(bool[] cells, int n, GameObject obj, Vector3 screenPos, Camera cam, float radiusShare, bool value) {
-		if (cells == null || cells.Length != n * n)
+		if (cells == null)
 			cells = new bool[n * n];
 		SpriteRenderer sr = obj.GetComponent<SpriteRenderer>();
 		if (cam == null)
 			cam = Camera.main;
-		if (sr == null || sr.sprite == null || cam == null)
+		if (sr.sprite == null)
 			return cells;
 		Bounds b = sr.bounds;
 		Vector3 min = b.min;
 		Vector3 size = b.size;
-		if (size.x <= 0 || size.y <= 0)
-			return cells;
 		Vector3 p = cam.ScreenToWorldPoint(screenPos);
 		float r = radiusShare * Mathf.Max(size.x, size.y);
 		for (int j = 0; j < n; j++) {
@@ -57,7 +55,7 @@ public class PaintCompleteChecker : MonoBehaviour
 	}
 
 	public static float Share(bool[] cells) {
-		if (cells == null || cells.Length == 0)
+		if (cells == null)
 			return 0;
 		int count = 0;
 		foreach (bool c in cells)

@@ -11,12 +11,8 @@ public class TextureLoader : MonoBehaviour
 
 	public void OnReload(string url) {
 		_url = url;
-		RenderTexturePainter painter = GetComponent<RenderTexturePainter>();
-		if (painter != null)
-			painter.ResetCanvas();
-		PaintCompleteChecker checker = GetComponent<PaintCompleteChecker>();
-		if (checker != null)
-			checker.Reset();
+		GetComponent<RenderTexturePainter>().ResetCanvas();
+		GetComponent<PaintCompleteChecker>().Reset();
 
 		ResManager.Asset asset = new ResManager.Asset();
 		asset.url = url;
@@ -26,9 +22,7 @@ public class TextureLoader : MonoBehaviour
 		ResManager.Instance.LoadAsset(asset, delegate (ResManager.Asset loaded) {
 			if (this == null || loaded.url != _url)
 				return;
-			SpriteRenderer sr = GetComponent<SpriteRenderer>();
-			if (sr != null)
-				sr.sprite = loaded.sprite;
+			GetComponent<SpriteRenderer>().sprite = loaded.sprite;
 		}, null);
 	}
 }

@@ -77,8 +77,6 @@ public class UGUIDrag : MonoBehaviour, IBeginDragHandler, IDragHandler, IEndDrag
 
 	void Follow(PointerEventData eventData) {
 		Camera cam = Camera.main;
-		if (eventData == null || cam == null)
-			return;
 		float depth = transform.position.z - cam.transform.position.z;
 		Vector3 p = cam.ScreenToWorldPoint(new Vector3(eventData.position.x, eventData.position.y, depth));
 		p.z = transform.position.z;
