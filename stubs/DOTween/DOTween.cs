@@ -105,7 +105,7 @@ namespace DG.Tweening
 		internal float duration, elapsed;
 		internal Ease ease = Ease.OutQuad;
 		internal TweenCallback onComplete;
-		internal bool killed, started, inSequence;
+		internal bool killed, started;
 
 		protected Tween() { DOTween.Add(this); }
 
@@ -169,7 +169,6 @@ namespace DG.Tweening
 		public Sequence Append(Tween t)
 		{
 			DOTween.Remove(t);
-			t.inSequence = true;
 			entries.Add(new Entry { at = duration, tween = t });
 			duration += t.duration;
 			return this;

@@ -9,12 +9,12 @@ namespace UnityEngine
 		public float speed { get; set; } = 1f;
 		/// <summary>Host-readable (not Unity): the state name last passed to Play.</summary>
 		public string currentState { get; private set; }
-		public void Play(string stateName, int layer = -1, float normalizedTime = float.NegativeInfinity) { currentState = stateName; }
+		public void Play(string stateName) { currentState = stateName; }
 	}
 
 	/// <summary>
-	/// One clip's playback, advanced from Time.time when read. Plays once: past its end (or before
-	/// its start when the speed is negative) it stops and rewinds to 0.
+	/// One clip's playback (clips last 1 s), advanced from Time.time when read. Plays once: past its
+	/// end (or before its start when the speed is negative) it stops and rewinds to 0.
 	/// </summary>
 	public class AnimationState
 	{
@@ -23,15 +23,13 @@ namespace UnityEngine
 		float _speed = 1f;
 		internal AnimationState(string name) { this.name = name; }
 		public string name { get; }
-		/// <summary>Clip length in seconds (read-only in Unity; set by the host here, default 1).</summary>
-		public float length { get; set; } = 1f;
 
 		void Advance()
 		{
 			float dt = Time.time - _since;
 			if (!_on || dt <= 0f) return;
 			_since = Time.time;
-			_norm += _speed * dt / length;
+			_norm += _speed * dt;
 			if (_speed > 0f ? _norm >= 1f : _speed < 0f && _norm <= 0f) { _on = false; _norm = 0f; }
 		}
 
@@ -55,8 +53,6 @@ namespace UnityEngine
 			}
 		}
 
-		public bool isPlaying => _states.Exists(s => s.enabled);
-
 		public bool Play() { return _states.Count > 0 && Play(_states[0].name); }
 
 		/// <summary>Plays from the state's current time; the others stop.</summary>
@@ -72,7 +68,6 @@ namespace UnityEngine
 	/// <summary>Data of an event a clip raises; the host sends it to the object as the engine would.</summary>
 	public class AnimationEvent
 	{
-		public string functionName { get; set; }
 		public string stringParameter { get; set; }
 		public int intParameter { get; set; }
 		public float floatParameter { get; set; }

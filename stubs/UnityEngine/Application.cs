@@ -2,11 +2,10 @@
 using System;
 using System.Collections.Generic;
 using System.IO;
-using System.Text;
 
 namespace UnityEngine
 {
-	public enum RuntimePlatform { OSXEditor = 0, WindowsEditor = 7, IPhonePlayer = 8, Android = 11 }
+	public enum RuntimePlatform { Android = 11 }
 
 	/// <summary>The running player: Android, dataPath is the unpacked APK folder the host set.</summary>
 	public static class Application
@@ -30,17 +29,14 @@ namespace UnityEngine
 	{
 		public WWW(string url)
 		{
-			this.url = url;
 			string path = LocalPath(url);
 			if (File.Exists(path)) bytes = File.ReadAllBytes(path);
 			else error = "Couldn't open file " + path;
 		}
 
-		public string url { get; }
 		public bool isDone => true;
 		public byte[] bytes { get; }
 		public string error { get; }
-		public string text => bytes == null ? "" : Encoding.UTF8.GetString(bytes);
 		public override bool keepWaiting => !isDone;
 
 		static string LocalPath(string url)
@@ -61,7 +57,7 @@ namespace UnityEngine
 		internal static readonly Dictionary<string, Dictionary<string, object>> statics = new Dictionary<string, Dictionary<string, object>>();
 		readonly string className;
 
-		public AndroidJavaObject(string className, params object[] args) { this.className = className; }
+		public AndroidJavaObject(string className) { this.className = className; }
 
 		Dictionary<string, object> Fields
 		{

@@ -4,18 +4,17 @@ namespace UnityEngine
 	public class AudioClip : Object
 	{
 		public int samples { get; private set; }
-		public int channels { get; private set; }
 		public int frequency { get; private set; }
 		/// <summary>Seconds: samples / frequency.</summary>
 		public float length => (float)samples / frequency;
 
 		public static AudioClip Create(string name, int lengthSamples, int channels, int frequency, bool stream)
 		{
-			return new AudioClip { name = name, samples = lengthSamples, channels = channels, frequency = frequency };
+			return new AudioClip { name = name, samples = lengthSamples, frequency = frequency };
 		}
 	}
 
-	/// <summary>Plays its clip from the start time until the clip's length has passed, or until Stop when looping.</summary>
+	/// <summary>Plays its clip until the clip's length has passed, or until Stop when looping.</summary>
 	public class AudioSource : Behaviour
 	{
 		bool _started;
@@ -24,11 +23,10 @@ namespace UnityEngine
 		public float volume { get; set; } = 1f;
 		public bool loop { get; set; }
 
-		public void Play() { PlayDelayed(0f); }
-		public void PlayDelayed(float delay) { _started = true; _start = Time.time + delay; }
+		public void Play() { _started = true; _start = Time.time; }
 		public void Stop() { _started = false; }
 
-		/// <summary>True from Play (including a delay) until the clip ends; a looping source plays until stopped.</summary>
+		/// <summary>True from Play until the clip ends; a looping source plays until stopped.</summary>
 		public bool isPlaying => _started && clip != null && (loop || Time.time < _start + clip.length);
 	}
 

@@ -1,5 +1,4 @@
 // Stand-in for UnityEngine.Component and UnityEngine.Behaviour (Unity engine is not on this machine).
-using System;
 
 namespace UnityEngine
 {
@@ -11,13 +10,10 @@ namespace UnityEngine
 		internal GameObject _go;
 		public GameObject gameObject => _go;
 		public Transform transform => _go.transform;
-		public string tag { get { return _go.tag; } set { _go.tag = value; } }
 
 		public T GetComponent<T>() { return _go.GetComponent<T>(); }
-		public Component GetComponent(Type type) { return _go.GetComponent(type); }
 		public T[] GetComponents<T>() { return _go.GetComponents<T>(); }
-		public T GetComponentInChildren<T>(bool includeInactive = false) { return _go.GetComponentInChildren<T>(includeInactive); }
-		public T[] GetComponentsInChildren<T>(bool includeInactive = false) { return _go.GetComponentsInChildren<T>(includeInactive); }
+		public T GetComponentInChildren<T>() { return _go.GetComponentInChildren<T>(); }
 
 		public void SendMessage(string methodName, object value = null, SendMessageOptions options = SendMessageOptions.RequireReceiver) { _go.SendMessage(methodName, value, options); }
 		public void SendMessage(string methodName, SendMessageOptions options) { _go.SendMessage(methodName, null, options); }

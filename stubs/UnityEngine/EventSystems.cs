@@ -4,11 +4,7 @@ using System.Collections.Generic;
 namespace UnityEngine.EventSystems
 {
 	/// <summary>Scene object that owns input; the host delivers events itself through ExecuteEvents.</summary>
-	public class EventSystem : Behaviour
-	{
-		static EventSystem() { Player.onReset += () => current = null; }
-		public static EventSystem current { get; set; }
-	}
+	public class EventSystem : Behaviour { }
 
 	public class BaseEventData
 	{
@@ -21,14 +17,10 @@ namespace UnityEngine.EventSystems
 		public PointerEventData(EventSystem eventSystem) : base(eventSystem) { }
 		/// <summary>Current pointer position in screen pixels (bottom-left origin).</summary>
 		public Vector2 position { get; set; }
-		public Vector2 pressPosition { get; set; }
-		public Vector2 delta { get; set; }
 	}
 
 	public interface IEventSystemHandler { }
 	public interface IPointerClickHandler : IEventSystemHandler { void OnPointerClick(PointerEventData eventData); }
-	public interface IPointerDownHandler : IEventSystemHandler { void OnPointerDown(PointerEventData eventData); }
-	public interface IPointerUpHandler : IEventSystemHandler { void OnPointerUp(PointerEventData eventData); }
 	public interface IBeginDragHandler : IEventSystemHandler { void OnBeginDrag(PointerEventData eventData); }
 	public interface IDragHandler : IEventSystemHandler { void OnDrag(PointerEventData eventData); }
 	public interface IEndDragHandler : IEventSystemHandler { void OnEndDrag(PointerEventData eventData); }
@@ -40,11 +32,6 @@ namespace UnityEngine.EventSystems
 
 		static PointerEventData P(BaseEventData d) { return (PointerEventData)d; }
 		public static EventFunction<IPointerClickHandler> pointerClickHandler { get; } = (h, d) => h.OnPointerClick(P(d));
-		public static EventFunction<IPointerDownHandler> pointerDownHandler { get; } = (h, d) => h.OnPointerDown(P(d));
-		public static EventFunction<IPointerUpHandler> pointerUpHandler { get; } = (h, d) => h.OnPointerUp(P(d));
-		public static EventFunction<IBeginDragHandler> beginDragHandler { get; } = (h, d) => h.OnBeginDrag(P(d));
-		public static EventFunction<IDragHandler> dragHandler { get; } = (h, d) => h.OnDrag(P(d));
-		public static EventFunction<IEndDragHandler> endDragHandler { get; } = (h, d) => h.OnEndDrag(P(d));
 
 		// Components of the object that take T: a Behaviour only while active and enabled.
 		static List<T> Handlers<T>(GameObject target) where T : IEventSystemHandler
@@ -66,14 +53,6 @@ namespace UnityEngine.EventSystems
 			List<T> handlers = Handlers<T>(target);
 			foreach (T h in handlers) functor(h, eventData);
 			return handlers.Count > 0;
-		}
-
-		/// <summary>Executes on the first object from root up its parents that has a T; returns it or null.</summary>
-		public static GameObject ExecuteHierarchy<T>(GameObject root, BaseEventData eventData, EventFunction<T> callbackFunction) where T : IEventSystemHandler
-		{
-			for (Transform t = root == null ? null : root.transform; t != null; t = t.parent)
-				if (Execute(t.gameObject, eventData, callbackFunction)) return t.gameObject;
-			return null;
 		}
 	}
 }

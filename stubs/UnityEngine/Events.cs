@@ -11,8 +11,6 @@ namespace UnityEngine.Events
 	{
 		readonly List<TAction> _listeners = new List<TAction>();
 		public void AddListener(TAction call) { _listeners.Add(call); }
-		public void RemoveListener(TAction call) { _listeners.Remove(call); }
-		public void RemoveAllListeners() { _listeners.Clear(); }
 		// A copy, so a listener may add or remove listeners while the event runs.
 		protected TAction[] Calls() { return _listeners.ToArray(); }
 	}

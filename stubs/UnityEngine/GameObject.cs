@@ -16,14 +16,11 @@ namespace UnityEngine
 		public Transform transform => _transform;
 		public GameObject gameObject => this;
 
-		public GameObject() : this("New Game Object") { }
-		public GameObject(string name) : this(name, Type.EmptyTypes) { }
-		public GameObject(string name, params Type[] components)
+		public GameObject(string name)
 		{
 			this.name = name;
-			SetTransform((Transform)Activator.CreateInstance(Array.IndexOf(components, typeof(RectTransform)) >= 0 ? typeof(RectTransform) : typeof(Transform), true));
+			SetTransform(new Transform());
 			Register();
-			foreach (Type t in components) AddComponent(t);
 		}
 
 		GameObject(string name, Type transformType, bool raw)
@@ -162,8 +159,7 @@ namespace UnityEngine
 				return _transform;
 			}
 			foreach (RequireComponent r in type.GetCustomAttributes(typeof(RequireComponent), true))
-				foreach (Type req in new[] { r.m_Type0, r.m_Type1 })
-					if (req != null && GetComponent(req) == null) AddComponent(req);
+				if (GetComponent(r.m_Type0) == null) AddComponent(r.m_Type0);
 			var c = (Component)Activator.CreateInstance(type, true);
 			c._go = this;
 			components.Add(c);
@@ -208,21 +204,14 @@ namespace UnityEngine
 			return list.ToArray();
 		}
 
-		public T GetComponentInChildren<T>(bool includeInactive = false)
+		public T GetComponentInChildren<T>()
 		{
 			// As in Unity, the object it is called on is searched even when inactive.
 			T own = GetComponent<T>();
 			if (own != null) return own;
-			T[] found = GetComponentsInChildren<T>(includeInactive);
-			return found.Length > 0 ? found[0] : default(T);
-		}
-
-		public T[] GetComponentsInChildren<T>(bool includeInactive = false)
-		{
-			var list = new List<T>();
 			foreach (GameObject g in Subtree())
-				if (includeInactive || g.activeInHierarchy) list.AddRange(g.GetComponents<T>());
-			return list.ToArray();
+				if (g.activeInHierarchy && g.GetComponent<T>() is T t) return t;
+			return default(T);
 		}
 
 		// ---- finding ----

@@ -86,11 +86,6 @@ namespace UnityEngine
 			return c;
 		}
 
-		public void StopCoroutine(Coroutine routine) { if (routine != null && routine.owner == this) routine.done = true; }
-		public void StopCoroutine(IEnumerator routine)
-		{
-			foreach (Coroutine c in Coroutine.running) if (c.owner == this && c.root == routine) c.done = true;
-		}
 		public void StopAllCoroutines()
 		{
 			foreach (Coroutine c in Coroutine.running) if (ReferenceEquals(c.owner, this)) c.done = true;
@@ -104,8 +99,6 @@ namespace UnityEngine
 		{
 			invokes.Add(new Invocation { owner = this, method = methodName, at = Time.timeD + time, frame = Time.frameCount });
 		}
-		public void CancelInvoke() { invokes.RemoveAll(i => ReferenceEquals(i.owner, this)); }
-		public void CancelInvoke(string methodName) { invokes.RemoveAll(i => ReferenceEquals(i.owner, this) && i.method == methodName); }
 
 		internal static void RunInvokes()
 		{
@@ -144,14 +137,13 @@ namespace UnityEngine
 	{
 		internal static readonly List<Coroutine> running = new List<Coroutine>();
 		internal readonly MonoBehaviour owner;
-		internal readonly IEnumerator root;
 		readonly Stack<IEnumerator> stack = new Stack<IEnumerator>();
 		internal bool done, atEndOfFrame;
 		int resumeFrame;
 		double resumeTime;
 		Coroutine waitFor;
 
-		internal Coroutine(MonoBehaviour owner, IEnumerator routine) { this.owner = owner; root = routine; stack.Push(routine); }
+		internal Coroutine(MonoBehaviour owner, IEnumerator routine) { this.owner = owner; stack.Push(routine); }
 
 		bool Ready => !done && !atEndOfFrame && Time.frameCount >= resumeFrame && Time.timeD + 1e-6 >= resumeTime && (waitFor == null || waitFor.done);
 

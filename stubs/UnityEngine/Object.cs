@@ -28,16 +28,14 @@ namespace UnityEngine
 		static bool IsNull(Object o) { return o is null || o.destroyed; }
 		public static bool operator ==(Object a, Object b) { return IsNull(a) || IsNull(b) ? IsNull(a) && IsNull(b) : ReferenceEquals(a, b); }
 		public static bool operator !=(Object a, Object b) { return !(a == b); }
-		public static implicit operator bool(Object o) { return !IsNull(o); }
 
 		// ---- destruction ----
-		internal struct Pending { public Object obj; public double at; }
-		internal static readonly List<Pending> pendingDestroys = new List<Pending>();
+		internal static readonly List<Object> pendingDestroys = new List<Object>();
 
-		/// <summary>Destroys obj at the end of the frame (after t seconds if given), as Unity does.</summary>
-		public static void Destroy(Object obj, float t = 0f)
+		/// <summary>Destroys obj at the end of the frame, as Unity does.</summary>
+		public static void Destroy(Object obj)
 		{
-			if (!IsNull(obj)) pendingDestroys.Add(new Pending { obj = obj, at = Time.timeD + t });
+			if (!IsNull(obj)) pendingDestroys.Add(obj);
 		}
 
 		internal static void DestroyNow(Object obj)
@@ -69,10 +67,9 @@ namespace UnityEngine
 		}
 
 		// ---- Instantiate: a deep copy whose internal references point into the copy ----
-		public static T Instantiate<T>(T original) where T : Object { return (T)Clone(original, null); }
-		public static T Instantiate<T>(T original, Transform parent) where T : Object { return (T)Clone(original, parent); }
+		public static T Instantiate<T>(T original) where T : Object { return (T)Clone(original); }
 
-		static Object Clone(Object original, Transform parent)
+		static Object Clone(Object original)
 		{
 			if (IsNull(original)) throw new ArgumentException("The Object you want to instantiate is null.");
 			var map = new Dictionary<object, object>(ReferenceEqualityComparer.Instance);
@@ -93,7 +90,6 @@ namespace UnityEngine
 					if (c is Behaviour b) ((Behaviour)kv.Value)._enabled = b._enabled;
 				}
 			root.name = src.name + "(Clone)";
-			if (parent != null) root.transform.Attach(parent);
 			root.Register();
 			root.Activate();
 			return (Object)map[original];

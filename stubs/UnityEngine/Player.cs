@@ -44,7 +44,8 @@ namespace UnityEngine
 			openedURLs.Clear();
 			quitRequested = false;
 			errors.Clear();
-			Screen.SetResolution(1280, 720, true);
+			Screen.width = 1280;
+			Screen.height = 720;
 			Application.targetFrameRate = -1;
 			AndroidJavaObject.statics.Clear();
 			onReset?.Invoke();
@@ -71,8 +72,9 @@ namespace UnityEngine
 			Coroutine.ResumeAll();
 			MonoBehaviour.RunInvokes();
 			Coroutine.EndOfFrame();
-			foreach (Object.Pending p in Object.pendingDestroys.ToArray())
-				if (p.at <= Time.timeD + 1e-6) { Object.pendingDestroys.Remove(p); Object.DestroyNow(p.obj); }
+			Object[] doomed = Object.pendingDestroys.ToArray();
+			Object.pendingDestroys.Clear();
+			foreach (Object o in doomed) Object.DestroyNow(o);
 			SceneManager.LoadPending();
 			Input.EndFrame();
 		}

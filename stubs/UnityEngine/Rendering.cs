@@ -12,19 +12,13 @@ namespace UnityEngine
 		public Vector3 extents => new Vector3(size.x / 2, size.y / 2, size.z / 2);
 		public Vector3 min => new Vector3(center.x - size.x / 2, center.y - size.y / 2, center.z - size.z / 2);
 		public Vector3 max => new Vector3(center.x + size.x / 2, center.y + size.y / 2, center.z + size.z / 2);
-		public bool Contains(Vector3 p)
-		{
-			Vector3 a = min, b = max;
-			return p.x >= a.x && p.x <= b.x && p.y >= a.y && p.y <= b.y && p.z >= a.z && p.z <= b.z;
-		}
 		public override string ToString() { return "Center: " + center + ", Extents: " + extents; }
 	}
 
 	/// <summary>Orthographic camera over the whole screen; rendering draws nothing.</summary>
 	public class Camera : Behaviour
 	{
-		public bool orthographic = true;
-		public float orthographicSize = 5f;
+		const float orthographicSize = 5f; // Unity's default
 		public RenderTexture targetTexture;
 
 		/// <summary>The first active, enabled camera tagged "MainCamera".</summary>
@@ -38,7 +32,6 @@ namespace UnityEngine
 			}
 		}
 
-		public float aspect => (float)Screen.width / Screen.height;
 		float PixelsPerUnit => Screen.height / (2f * orthographicSize);
 
 		/// <summary>Screen pixels (bottom-left origin); z is the distance in front of the camera.</summary>
@@ -63,8 +56,8 @@ namespace UnityEngine
 		}
 	}
 
-	public enum TextureFormat { Alpha8 = 1, ARGB4444 = 2, RGB24 = 3, RGBA32 = 4, ARGB32 = 5 }
-	public enum TextureWrapMode { Repeat, Clamp, Mirror, MirrorOnce }
+	public enum TextureFormat { RGBA32 = 4, ARGB32 = 5 }
+	public enum TextureWrapMode { Clamp = 1 }
 
 	public class Texture : Object
 	{
@@ -76,13 +69,9 @@ namespace UnityEngine
 	/// <summary>A texture's size and origin; pixels are not kept.</summary>
 	public class Texture2D : Texture
 	{
-		public Texture2D(int width, int height) : this(width, height, TextureFormat.RGBA32, true) { }
-		public Texture2D(int width, int height, TextureFormat textureFormat, bool mipChain)
-		{
-			this.width = width; this.height = height; format = textureFormat;
-		}
+		public Texture2D(int width, int height) { this.width = width; this.height = height; }
+		public Texture2D(int width, int height, TextureFormat textureFormat, bool mipChain) : this(width, height) { }
 
-		public TextureFormat format { get; private set; }
 		/// <summary>Host-readable (not Unity): the render texture that ReadPixels last copied from (null = screen).</summary>
 		public RenderTexture readFrom { get; private set; }
 
@@ -94,24 +83,22 @@ namespace UnityEngine
 			for (int i = 0; i < 8; i++) if (data[i] != sig[i]) return false;
 			width = BigEndian(data, 16);
 			height = BigEndian(data, 20);
-			format = TextureFormat.ARGB32;
 			return true;
 		}
 
 		static int BigEndian(byte[] d, int i) { return d[i] << 24 | d[i + 1] << 16 | d[i + 2] << 8 | d[i + 3]; }
 
-		public void ReadPixels(Rect source, int destX, int destY, bool recalculateMipMaps = true)
+		public void ReadPixels(Rect source, int destX, int destY)
 		{
 			readFrom = RenderTexture.active;
 		}
 
-		public void Apply(bool updateMipmaps = true, bool makeNoLongerReadable = false) { }
+		public void Apply() { }
 	}
 
 	public class RenderTexture : Texture
 	{
-		public RenderTexture(int width, int height, int depth) { this.width = width; this.height = height; this.depth = depth; }
-		public int depth { get; set; }
+		public RenderTexture(int width, int height, int depth) { this.width = width; this.height = height; }
 		/// <summary>Host-readable (not Unity): the camera that last rendered into this texture.</summary>
 		public Camera renderedBy { get; set; }
 		static RenderTexture() { Player.onReset += () => active = null; }
@@ -172,23 +159,13 @@ namespace UnityEngine
 		Material[] _mats = new Material[0];
 		bool[] _own = new bool[0];
 		public bool enabled { get; set; } = true;
-		public int sortingOrder { get; set; }
 		protected virtual string defaultShader => null;
-		public virtual Bounds bounds => new Bounds(transform.position, Vector3.zero);
 
 		// A sprite renderer always has the default sprite material.
 		void Default() { if (_mats.Length == 0 && defaultShader != null) sharedMaterial = new Material(Shader.Find(defaultShader)); }
 
-		public Material[] sharedMaterials
-		{
-			get { Default(); return (Material[])_mats.Clone(); }
-			set { _mats = (Material[])value.Clone(); _own = new bool[_mats.Length]; }
-		}
-		public Material sharedMaterial
-		{
-			get { Material[] m = sharedMaterials; return m.Length > 0 ? m[0] : null; }
-			set { sharedMaterials = new[] { value }; }
-		}
+		void Share(Material[] value) { _mats = (Material[])value.Clone(); _own = new bool[_mats.Length]; }
+		public Material sharedMaterial { set { Share(new[] { value }); } }
 		public Material[] materials
 		{
 			get
@@ -198,7 +175,7 @@ namespace UnityEngine
 					if (!_own[i] && _mats[i] != null) { _mats[i] = new Material(_mats[i]) { name = _mats[i].name + " (Instance)" }; _own[i] = true; }
 				return (Material[])_mats.Clone();
 			}
-			set { sharedMaterials = value; }
+			set { Share(value); }
 		}
 		public Material material
 		{
@@ -216,7 +193,7 @@ namespace UnityEngine
 		protected override string defaultShader => "Sprites/Default";
 
 		/// <summary>World box of the sprite under the transform's position and lossy scale (empty without a sprite).</summary>
-		public override Bounds bounds
+		public Bounds bounds
 		{
 			get
 			{
@@ -236,17 +213,17 @@ namespace UnityEngine
 		public Rect pixelRect => new Rect(0, 0, Screen.width, Screen.height);
 	}
 
-	/// <summary>Plays (emits) until stopped; with children, the systems below it too.</summary>
+	/// <summary>Plays (emits) until stopped, with the systems below it.</summary>
 	public class ParticleSystem : Component
 	{
 		public bool isPlaying { get; private set; }
-		public void Play(bool withChildren = true) { Set(true, withChildren); }
-		public void Stop(bool withChildren = true) { Set(false, withChildren); }
+		public void Play() { Set(true); }
+		public void Stop() { Set(false); }
 
-		void Set(bool play, bool withChildren)
+		void Set(bool play)
 		{
 			isPlaying = play;
-			if (withChildren) Below(transform, play);
+			Below(transform, play);
 		}
 
 		static void Below(Transform t, bool play)

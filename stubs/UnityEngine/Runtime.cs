@@ -16,12 +16,11 @@ namespace UnityEngine
 	public static class Debug
 	{
 		public static void Log(object message) { Console.WriteLine(message); }
-		public static void LogWarning(object message) { Console.WriteLine("Warning: " + message); }
 		public static void LogError(object message) { Player.errors.Add(Convert.ToString(message)); Console.Error.WriteLine("Error: " + message); }
 		public static void LogException(Exception exception) { Player.errors.Add(exception.ToString()); Console.Error.WriteLine(exception); }
 	}
 
-	public enum KeyCode { None = 0, Escape = 27 }
+	public enum KeyCode { Escape = 27 }
 
 	/// <summary>Mouse and key state of the current frame, set by the host through Player.</summary>
 	public static class Input
@@ -43,22 +42,13 @@ namespace UnityEngine
 	{
 		public static int width { get; internal set; } = 1280;
 		public static int height { get; internal set; } = 720;
-		public static void SetResolution(int width, int height, bool fullscreen) { Screen.width = width; Screen.height = height; }
 	}
 
 	public class PropertyAttribute : Attribute { }
 
-	public sealed class HeaderAttribute : PropertyAttribute
-	{
-		public readonly string header;
-		public HeaderAttribute(string header) { this.header = header; }
-	}
-
-	public sealed class RangeAttribute : PropertyAttribute
-	{
-		public readonly float min, max;
-		public RangeAttribute(float min, float max) { this.min = min; this.max = max; }
-	}
+	// Inspector marks only: nothing reads what they say.
+	public sealed class HeaderAttribute : PropertyAttribute { public HeaderAttribute(string header) { } }
+	public sealed class RangeAttribute : PropertyAttribute { public RangeAttribute(float min, float max) { } }
 
 	[AttributeUsage(AttributeTargets.Class)] public sealed class DisallowMultipleComponent : Attribute { }
 
@@ -66,8 +56,7 @@ namespace UnityEngine
 	[AttributeUsage(AttributeTargets.Class, AllowMultiple = true)]
 	public sealed class RequireComponent : Attribute
 	{
-		public Type m_Type0, m_Type1;
+		public Type m_Type0;
 		public RequireComponent(Type requiredComponent) { m_Type0 = requiredComponent; }
-		public RequireComponent(Type requiredComponent, Type requiredComponent2) { m_Type0 = requiredComponent; m_Type1 = requiredComponent2; }
 	}
 }

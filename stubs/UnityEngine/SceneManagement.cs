@@ -4,10 +4,7 @@ using UnityEngine.Events;
 
 namespace UnityEngine
 {
-	public class AsyncOperation : YieldInstruction
-	{
-		public bool isDone { get; internal set; }
-	}
+	public class AsyncOperation : YieldInstruction { }
 }
 
 namespace UnityEngine.Events
@@ -17,7 +14,7 @@ namespace UnityEngine.Events
 
 namespace UnityEngine.SceneManagement
 {
-	public enum LoadSceneMode { Single, Additive }
+	public enum LoadSceneMode { Single }
 
 	public struct Scene
 	{
@@ -29,7 +26,7 @@ namespace UnityEngine.SceneManagement
 	public static class SceneManager
 	{
 		internal static string activeName = "Launch";
-		static readonly List<KeyValuePair<string, AsyncOperation>> pending = new List<KeyValuePair<string, AsyncOperation>>();
+		static readonly List<string> pending = new List<string>();
 
 		public static event UnityAction<Scene, LoadSceneMode> sceneLoaded;
 
@@ -39,20 +36,18 @@ namespace UnityEngine.SceneManagement
 
 		public static AsyncOperation LoadSceneAsync(string sceneName)
 		{
-			var op = new AsyncOperation();
-			pending.Add(new KeyValuePair<string, AsyncOperation>(sceneName, op));
-			return op;
+			pending.Add(sceneName);
+			return new AsyncOperation();
 		}
 
 		internal static void LoadPending()
 		{
-			foreach (var load in pending.ToArray())
+			foreach (string scene in pending.ToArray())
 			{
-				pending.Remove(load);
+				pending.Remove(scene);
 				foreach (GameObject g in GameObject.all.ToArray())
 					if (g.transform.parent == null && !g.dontDestroy) Object.DestroyNow(g);
-				activeName = load.Key;
-				load.Value.isDone = true;
+				activeName = scene;
 				sceneLoaded?.Invoke(GetActiveScene(), LoadSceneMode.Single);
 			}
 		}
