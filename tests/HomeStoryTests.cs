@@ -1,8 +1,6 @@
 using System.Collections.Generic;
 using Bones2D;
 using UnityEngine;
-using UnityEngine.Events;
-using UnityEngine.EventSystems;
 using UnityEngine.SceneManagement;
 using UnityEngine.UI;
 using Xunit;
@@ -34,12 +32,12 @@ public class HomeStoryTests
 		Assert.InRange (home.btnPlay.localScale.x, 0.45f, 0.53f);
 		Assert.False (home.btnIntro.gameObject.activeSelf);
 
-		Click (home.btnMusic);
+		Host.Click (home.btnMusic);
 		Player.Run (0.05f);
 		Assert.Equal (0, PlayerPrefs.GetInt ("audio", 1));
 		Assert.Equal (0f, AudioListener.volume);
 		Assert.Equal (6, home.btnMusic.GetComponent<Image> ().sprite.texture.width);
-		Click (home.btnMusic);
+		Host.Click (home.btnMusic);
 		Player.Run (0.05f);
 		Assert.Equal (1, PlayerPrefs.GetInt ("audio", 0));
 		Assert.Equal (1f, AudioListener.volume);
@@ -48,18 +46,18 @@ public class HomeStoryTests
 		Player.KeyUp (KeyCode.Escape);
 		Player.Frame ();
 		Assert.True (home.quitBox.gameObject.activeSelf);
-		Click (home.quitBox.transform.Find ("no"));
+		Host.Click (home.quitBox.transform.Find ("no"));
 		Assert.False (home.quitBox.gameObject.activeSelf);
 		Player.KeyUp (KeyCode.Escape);   // Home heard OnCloseQuitBox: Escape works again
 		Player.Frame ();
 		Assert.True (home.quitBox.gameObject.activeSelf);
-		Click (home.quitBox.transform.Find ("yes"));
+		Host.Click (home.quitBox.transform.Find ("yes"));
 		Assert.True (Player.quitRequested);
 
 		int loads = 0;
 		SceneManager.sceneLoaded += (s, m) => loads++;
-		Click (home.btnPlay);
-		Click (home.btnPlay);   // a second tap starts nothing more
+		Host.Click (home.btnPlay);
+		Host.Click (home.btnPlay);   // a second tap starts nothing more
 		Player.Run (0.25f);
 		Assert.True (home.imgTakePhoto.color.a > 0.8f);
 		Player.Run (0.8f);
@@ -79,7 +77,7 @@ public class HomeStoryTests
 		Player.Run (1.6f);
 		Assert.True (home.btnIntro.gameObject.activeSelf);
 		Near (intro, home.btnIntro.position);
-		Click (home.btnPlay);
+		Host.Click (home.btnPlay);
 		Player.Run (1.05f);
 		Assert.Equal ("Map", SceneManager.GetActiveScene ().name);
 		Host.NoErrors ();
@@ -105,8 +103,8 @@ public class HomeStoryTests
 		chat.txt = Host.Add<Text> ("txt", chat.transform);
 		chat.stage = show.gameObject;
 		chat.anim = show.girlAnim;
-		show.btnSkip = Btn (t, "btnSkip", () => show.OnStepTwoStart (show.btnSkip.gameObject));
-		Transform btnPhoto = Btn (t, "btnPhoto", show.OnTakePhoto);
+		show.btnSkip = Host.Button ("btnSkip", () => show.OnStepTwoStart (show.btnSkip.gameObject), t).transform;
+		var btnPhoto = Host.Button ("btnPhoto", show.OnTakePhoto, t);
 		show.controller = new StartShowController[4];
 		for (int i = 0; i < 4; i++) {
 			show.controller [i] = Host.Add<StartShowController> ("pose" + i, t);
@@ -128,7 +126,7 @@ public class HomeStoryTests
 		Assert.Equal (lines [0].audioPath, Voice ());
 		Assert.Equal ("girl_front_exp1", Pose (show, 0));
 
-		Click (btnPhoto);
+		Host.Click (btnPhoto);
 		Player.Run (1.6f);
 		Sprite photo = GameObject.Find ("photo1").GetComponent<Image> ().overrideSprite;
 		Assert.Equal ((288f, 180f), (photo.rect.width, photo.rect.height));   // L to R on screen, 72 px a unit
@@ -145,7 +143,7 @@ public class HomeStoryTests
 		Assert.False (chat.gameObject.activeSelf);
 		Assert.Equal (lines [2].text, chat.txt.text);
 
-		Click (show.btnSkip);
+		Host.Click (show.btnSkip);
 		Assert.False (show.btnSkip.GetComponent<UIButton> ().enabled);
 		Assert.Equal (lines [3].audioPath, Voice ());
 		Assert.False (show.photoWar.activeSelf);
@@ -257,17 +255,17 @@ public class HomeStoryTests
 		home.psForTitle = Host.Add<ParticleSystem> ("psTitle", t);
 		home.imgTakePhoto = Host.Add<Image> ("flash", t);
 		home.imgTakePhoto.color = new Color (1, 1, 1, 0);
-		home.btnPlay = Btn (Place ("btnPlay", t, 0, -2), null, home.OnPlayClick);
+		home.btnPlay = Host.Button (Place ("btnPlay", t, 0, -2).gameObject, home.OnPlayClick).transform;
 		home.btnPlay.gameObject.AddComponent<HeartBeatEffect> ().enabled = false;
 		home.btnStore = Place ("btnStore", t, -5, -3);
 		home.btnRateUs = Place ("btnRateUs", t, -5, -1);
 		home.btnPrivacyPolicy = Place ("btnPrivacyPolicy", t, -5, 1);
-		home.btnMusic = Btn (Place ("btnMusic", t, 5, -3, typeof (Image), typeof (DynamicAsset)), null, home.OnVolumeClick);
+		home.btnMusic = Host.Button (Place ("btnMusic", t, 5, -3, typeof (Image), typeof (DynamicAsset)).gameObject, home.OnVolumeClick).transform;
 		home.btnIntro = Place ("btnIntro", t, 5, -1);
 		home.btnIntro.gameObject.SetActive (false);
 		home.quitBox = Host.Add<QuitGame> ("quitBox", t);
-		Btn (home.quitBox.transform, "no", home.quitBox.OnNo);
-		Btn (home.quitBox.transform, "yes", home.quitBox.OnYes);
+		Host.Button ("no", home.quitBox.OnNo, home.quitBox.transform);
+		Host.Button ("yes", home.quitBox.OnYes, home.quitBox.transform);
 		home.quitBox.gameObject.SetActive (false);
 		return home;
 	}
@@ -281,19 +279,6 @@ public class HomeStoryTests
 		}
 		go.transform.position = new Vector3 (x, y, 0);
 		return go.transform;
-	}
-
-	// A UIButton wired to action, on parent itself (name null) or on a new child.
-	static Transform Btn (Transform parent, string name, UnityAction action)
-	{
-		Transform tr = name == null ? parent : Host.Child (name, parent).transform;
-		tr.gameObject.AddComponent<UIButton> ().onClick.AddListener (action);
-		return tr;
-	}
-
-	static void Click (Transform button)
-	{
-		ExecuteEvents.Execute (button.gameObject, new PointerEventData (null), ExecuteEvents.pointerClickHandler);
 	}
 
 	static string Voice ()

@@ -1,9 +1,6 @@
 using System;
 using UnityEngine;
-using UnityEngine.Events;
-using UnityEngine.EventSystems;
 using UnityEngine.SceneManagement;
-using UnityEngine.UI;
 using Xunit;
 
 /// <summary>
@@ -36,10 +33,10 @@ public class MakeupDressTests
 		Open (s.toolList[0]);
 		Assert.True (s._subBars[0].gameObject.activeSelf);
 		Assert.False (s.toolList[0].parent.gameObject.activeSelf);
-		Click (brow1);
-		Click (brow2);
+		Host.Click (brow1);
+		Host.Click (brow2);
 		Assert.Equal (0, girl.starCount);
-		Click (brow1);
+		Host.Click (brow1);
 		Assert.Equal (10, girl.starCount);
 		Player.Run (1);
 		Assert.Equal ("10", s.star.txtCount.text);
@@ -49,16 +46,16 @@ public class MakeupDressTests
 		Assert.False (girl.browDefault.activeSelf);
 
 		var checker = girl.browEx.GetComponent<PaintCompleteChecker> ();
-		Player.MouseDown (At (3, -1));
+		Player.MouseDown (Host.Px (new Vector2 (3, -1)));
 		for (float x = -0.5f; x < 0.55f; x += 0.1f) {
-			Player.MouseDrag (At (x, 0.85f));
+			Player.MouseDrag (Host.Px (new Vector2 (x, 0.85f)));
 		}
 		Assert.InRange (checker.Progress, 0.3f, 0.94f);
 		Assert.Equal (Girl.makeUpPos.brow, girl.isMakeUp);
 		for (float x = -0.5f; x < 0.55f; x += 0.1f) {
-			Player.MouseDrag (At (x, 1.15f));
+			Player.MouseDrag (Host.Px (new Vector2 (x, 1.15f)));
 		}
-		Player.MouseUp (At (0, 1.15f));
+		Player.MouseUp (Host.Px (new Vector2 (0, 1.15f)));
 		Assert.True (checker.Progress >= 0.95f);
 		Assert.Equal (Girl.makeUpPos.None, girl.isMakeUp);
 		Assert.Equal (1, Host.Get<int> (girl, "_browId"));
@@ -86,7 +83,7 @@ public class MakeupDressTests
 		Assert.True (s.isStageFinish ());
 		Assert.Equal (new Vector3 (0.25f, 0.25f, 1), s.btnFinish.localScale);
 
-		Click (s.btnFinish);
+		Host.Click (s.btnFinish);
 		Assert.Equal (1, PlayerPrefs.GetInt ("girl:browId", -1));
 		Player.Run (0.6f);
 		var skill = s.GetComponentInChildren<ProfileOverView> ();
@@ -129,7 +126,7 @@ public class MakeupDressTests
 		void Pick (int step, int id)
 		{
 			Open (s.toolList[step]);
-			Click (Item (s._subBars[step], id, pick[step]));
+			Host.Click (Item (s._subBars[step], id, pick[step]));
 			Assert.True (s.psForDress.isPlaying);
 			Assert.StartsWith ("girl_front_feedback", s.girlAnim.currentState);
 			Back (s.btnBack);
@@ -172,7 +169,7 @@ public class MakeupDressTests
 		Assert.Equal ("Stage2/headwear_07.png", Url (g.headdress));
 		Assert.Equal (new Vector3 (0.25f, 0.25f, 1), s.btnFinish.localScale);
 
-		Click (s.btnFinish);
+		Host.Click (s.btnFinish);
 		string[] keys = { "clothId", "pantsId", "dressId", "sockId", "shoesId", "coatId", "headdressId", "isDress" };
 		int[] saved = { 2, 3, 1, 5, 6, 4, 7, 1 };
 		for (int i = 0; i < keys.Length; i++) {
@@ -257,7 +254,7 @@ public class MakeupDressTests
 		for (int k = 0; k < expected.Length; k++) {
 			int children = s.star.transform.childCount;
 			string shown = s.star.txtCount.text;
-			Click (cloth);
+			Host.Click (cloth);
 			Assert.Equal (expected[k], s.girl.starCount);
 			// A paid click sends one star from the button; the counter grows only when it lands.
 			Assert.Equal (children + (k % 3 == 2 ? 1 : 0), s.star.transform.childCount);
@@ -269,37 +266,22 @@ public class MakeupDressTests
 		Host.NoErrors ();
 	}
 
-	// ---- the host's part: the stage scene and the girl as the engine holds them ----
-
-	static readonly string[] paintLayers = { "browEx", "browEx_1", "linerEx", "eyeShadowEx", "lipStickEx", "lipStickExUp", "blusherExEx" };
+	// ---- the host's part: the stage scene as the engine holds it ----
 
 	static T Stage<T> (string scene, int steps) where T : StageBase
 	{
-		Host.Begin (scene);
-		var s = Host.Add<T> (scene);
-		var bar = new GameObject ("ToolBar").transform;
-		bar.position = new Vector3 (0, -3, 0);
-		new GameObject ("ToolBarPos").transform.position = new Vector3 (0, -3, 0);
-		new GameObject ("UIMask");
-		s.star = Host.Add<StarManager> ("Stars");
-		s.star.txtCount = Host.Add<Text> ("Count", s.star.transform);
-		s.star.starIcon = Host.Child ("Icon", s.star.transform).transform;
-		s.star.starIcon.position = new Vector3 (-5, 4, 0);
-		s.star.starPrefab = Host.Child ("Star", s.star.transform);
-		s.star.starPrefab.SetActive (false);
-		s.btnFinish = Button ("BtnFinish", () => s.SendMessage ("FinishStage")).transform;
-		s.btnFinish.localScale = Vector3.zero;
-		var back = Button ("BtnBack", () => s.SendMessage ("OnBackClick"));
+		var s = Host.Stage<T> (scene);
+		var bar = GameObject.Find ("ToolBar").transform;
+		var back = Host.Button ("BtnBack", () => s.SendMessage ("OnBackClick"));
 		back.transform.localScale = Vector3.zero;
 		back.enabled = false;
-		s.psForTools = Host.Add<ParticleSystem> ("PsTools");
 		s.psForFinish = Host.Add<Particle2DSystem> ("PsFinish");
 		Host.Add<ParticleSystem> ("Wand", s.psForFinish.transform);
 		var tools = new Transform[steps];
 		var subBars = new Transform[steps];
 		for (int i = 0; i < steps; i++) {
 			UIButton t = null;
-			t = Button ((i + 1).ToString (), () => s.SendMessage ("OnToolClick", t.gameObject), bar);
+			t = Host.Button ((i + 1).ToString (), () => s.SendMessage ("OnToolClick", t.gameObject), bar);
 			t.transform.localPosition = new Vector3 (i - 3, 0, 0);
 			Host.Child ("Done", Host.Child ("Icon", t.transform).transform).SetActive (false);
 			tools[i] = t.transform;
@@ -312,82 +294,27 @@ public class MakeupDressTests
 		if (s is Stage1 makeup) {
 			makeup._subTools = new Transform[steps];
 		}
-		s.girl = MakeGirl (s.gameObject);
-
-		var pop = new GameObject ("ProfileOverView");
-		pop.SetActive (false);
-		var view = pop.AddComponent<ProfileOverView> ();
-		foreach (var f in new[] { "txtName", "txtMakeUp", "txtDressUp", "txtHair", "txtRank", "txtFans" }) {
-			Host.Set (view, f, Host.Add<Text> (f, pop.transform));
-		}
-		Player.AddResource ("Prefabs/ProfileOverView", pop);
+		Host.Prefab<ProfileOverView> ("ProfileOverView");
 		return s;
-	}
-
-	/// <summary>The girl: a layer object for each of her GameObject fields, hair parts below the hair layers.</summary>
-	static Girl MakeGirl (GameObject stage)
-	{
-		var girl = Host.Add<Girl> ("Girl");
-		girl.gameObject.AddComponent<Animator> ();
-		girl.gameObject.AddComponent<Bones2D.Armature> ();
-		girl.stage = stage;
-		girl.colors = new[] { 359, 330, 246, 23, 68, 297, 182, 347 };
-		Player.AddResource ("Mat/girl_tex_Mat_Hair", new Material (Shader.Find ("Hair")));
-		foreach (var f in typeof (Girl).GetFields ()) {
-			if (f.FieldType != typeof (GameObject) || f.Name == "stage") {
-				continue;
-			}
-			var go = Host.Child (f.Name, girl.transform);
-			go.AddComponent<SpriteRenderer> ();
-			go.AddComponent<DynamicAsset> ();
-			if (Array.IndexOf (paintLayers, f.Name) >= 0) {
-				go.AddComponent<RenderTexturePainter> ();
-				go.AddComponent<PaintCompleteChecker> ();
-				go.AddComponent<TextureLoader> ();
-			}
-			for (int i = 0; f.Name.StartsWith ("hair") && i < 2; i++) {
-				var part = Host.Child ("part" + i, go.transform);
-				if (f.Name.StartsWith ("hairDefaultEx")) {
-					part.AddComponent<SpriteRenderer> ();
-					part.AddComponent<DynamicAsset> ();
-				} else {
-					part.AddComponent<MeshRenderer> ().sharedMaterial = new Material (Shader.Find ("Hair"));
-				}
-			}
-			f.SetValue (girl, go);
-		}
-		return girl;
-	}
-
-	static UIButton Button (string name, UnityAction onClick, Transform parent = null)
-	{
-		var b = Host.Add<UIButton> (name, parent);
-		b.onClick.AddListener (onClick);
-		return b;
 	}
 
 	static UIButton Item (Transform bar, int id, Action<GameObject> onClick)
 	{
 		UIButton b = null;
-		b = Button (id.ToString (), () => onClick (b.gameObject), bar);
+		b = Host.Button (id.ToString (), () => onClick (b.gameObject), bar);
 		return b;
-	}
-
-	static void Click (Component c)
-	{
-		ExecuteEvents.Execute (c.gameObject, new PointerEventData (null), ExecuteEvents.pointerClickHandler);
 	}
 
 	/// <summary>Opens a tool's sub bar and waits for the back button to become clickable.</summary>
 	static void Open (Transform tool)
 	{
-		Click (tool);
+		Host.Click (tool);
 		Player.Run (1.1f);
 	}
 
 	static void Back (Transform btnBack)
 	{
-		Click (btnBack);
+		Host.Click (btnBack);
 		Player.Run (0.6f);
 	}
 
@@ -399,10 +326,5 @@ public class MakeupDressTests
 	static string Url (GameObject go)
 	{
 		return go.GetComponent<DynamicAsset> ().url;
-	}
-
-	static Vector2 At (float x, float y)
-	{
-		return new Vector2 (640 + 72 * x, 360 + 72 * y);
 	}
 }

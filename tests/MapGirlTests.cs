@@ -1,7 +1,4 @@
-using System.Linq;
-using System.Reflection;
 using UnityEngine;
-using UnityEngine.EventSystems;
 using UnityEngine.SceneManagement;
 using UnityEngine.UI;
 using Xunit;
@@ -33,11 +30,10 @@ public class MapGirlTests
 			"Stage4/hairstyle/hair3_1.png", "Stage4/haircolur/hair3_colu1.png" }) {
 			Host.Png (png);
 		}
-		Player.AddResource ("Mat/girl_tex_Mat_Hair", new Material (Shader.Find ("Hair")));
 		Player.AddResource (vo0, AudioClip.Create ("vo0", 44100 * 5, 1, 44100, false));
-		Prefab<RankView> ("RankView");
-		Prefab<ProfileOverView> ("ProfileOverView");
-		Prefab<StoreView> ("StoreView");
+		Host.Prefab<RankView> ("RankView");
+		Host.Prefab<ProfileOverView> ("ProfileOverView");
+		Host.Prefab<StoreView> ("StoreView");
 
 		// First visit: the girl is dressed as saved; the overlay waits for her four parts.
 		Map map = BuildMap ();
@@ -215,15 +211,14 @@ public class MapGirlTests
 	public void PhotoPopUp_OpensUnderStage_WithThePhotoCameraPicture ()
 	{
 		Camera main = Host.Begin ("Stage2");
-		Prefab<PhotoPopUp> ("PhotoPopUp");
+		Host.Prefab<PhotoPopUp> ("PhotoPopUp");
 		var stageGo = new GameObject ("Stage2");
 		stageGo.AddComponent<Canvas> ();
 		var stage = stageGo.AddComponent<Stage2> ();
 		stage.cameraForPhotoPop = Host.Add<Camera> ("PhotoCamera");
-		var button = Host.Add<UIButton> ("btnCamera", stageGo.transform);
-		button.onClick.AddListener (stage.ShowPhotoView);
+		var button = Host.Button ("btnCamera", stage.ShowPhotoView, stageGo.transform);
 
-		ExecuteEvents.Execute (button.gameObject, new PointerEventData (null), ExecuteEvents.pointerClickHandler);
+		Host.Click (button);
 		var pop = stageGo.GetComponentInChildren<PhotoPopUp> ();
 		Assert.NotNull (pop);
 		Assert.Same (stageGo.transform, pop.transform.parent);
@@ -301,11 +296,9 @@ public class MapGirlTests
 	static Map BuildMap ()
 	{
 		if (Camera.main == null) {
-			var cam = Host.Add<Camera> ("Main Camera");
-			cam.gameObject.tag = "MainCamera";
-			cam.transform.position = new Vector3 (0, 0, -10);
+			Host.MainCamera ();
 		}
-		Girl girl = MakeGirl ();
+		Girl girl = Host.Girl ();
 		var map = Host.Add<Map> ("Map");
 		Transform m = map.transform;
 		map.girl = girl;
@@ -352,42 +345,6 @@ public class MapGirlTests
 			part.GetComponent<DynamicAsset> ().onInited.AddListener (map.Init);
 		}
 		return map;
-	}
-
-	// The girl prefab: a layer (SpriteRenderer + DynamicAsset) per GameObject field; hair layers have colour children.
-	static Girl MakeGirl ()
-	{
-		var girl = Host.Add<Girl> ("Girl");
-		girl.gameObject.AddComponent<Animator> ();
-		girl.gameObject.AddComponent<Bones2D.Armature> ();
-		foreach (FieldInfo f in typeof (Girl).GetFields (BindingFlags.Public | BindingFlags.Instance | BindingFlags.DeclaredOnly).Where (f => f.FieldType == typeof (GameObject))) {
-			var layer = Host.Add<SpriteRenderer> (f.Name, girl.transform).gameObject;
-			layer.AddComponent<DynamicAsset> ();
-			for (int i = 0; f.Name.StartsWith ("hair") && i < 2; i++) {
-				var kid = Host.Child ("colour" + i, layer.transform);
-				if (f.Name.StartsWith ("hairDefault_")) {
-					kid.AddComponent<MeshRenderer> ().sharedMaterial = new Material (Shader.Find ("Hair"));
-				} else {
-					kid.AddComponent<SpriteRenderer> ();
-					kid.AddComponent<DynamicAsset> ();
-				}
-			}
-			f.SetValue (girl, layer);
-		}
-		return girl;
-	}
-
-	// A pop-up prefab under Prefabs/: its Text and Image fields get child objects.
-	static void Prefab<T> (string name) where T : Component
-	{
-		var go = new GameObject (name);
-		go.SetActive (false);
-		var pop = go.AddComponent<T> ();
-		foreach (FieldInfo f in typeof (T).GetFields ().Where (f => typeof (Graphic).IsAssignableFrom (f.FieldType))) {
-			var child = Host.Child (f.Name, go.transform);
-			f.SetValue (pop, child.AddComponent (f.FieldType));
-		}
-		Player.AddResource ("Prefabs/" + name, go);
 	}
 
 	static void Swipe (float fromX, float toX)

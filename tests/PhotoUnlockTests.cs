@@ -1,6 +1,5 @@
 using System;
 using UnityEngine;
-using UnityEngine.EventSystems;
 using UnityEngine.UI;
 using Xunit;
 
@@ -13,21 +12,15 @@ public class PhotoUnlockTests
 	{
 		Host.Begin ("Stage5");
 		UnityEngine.Random.InitState (5);
-		Player.AddResource ("Mat/girl_tex_Mat_Hair", new Material (Shader.Find ("Hue")));
-		var boxPrefab = new GameObject ("BoxForStage5");
-		boxPrefab.SetActive (false);
-		boxPrefab.AddComponent<DropBox> ();
-		boxPrefab.AddComponent<BoxCollider2D> ().size = new Vector2 (40, 40);
-		Player.AddResource ("Prefabs/BoxForStage5", boxPrefab);
+		Host.Prefab<DropBox> ("BoxForStage5").gameObject.AddComponent<BoxCollider2D> ().size = new Vector2 (40, 40);
 		Host.Png ("UI/Stage/uiicon/5/2n.png");
 		Host.Png ("Stage5/background_03.png");
 		Host.Png ("Stage5/sticker_02.png");
 		Host.Png ("Stage5/lv_04.png");
 
 		var root = new GameObject ("Stage5").transform;
-		Girl girl = MakeGirl (root);
+		Girl girl = Host.Girl (root, root.gameObject);
 		var stage = root.gameObject.AddComponent<Stage5> ();
-		girl.stage = stage.gameObject;
 		stage.girl = girl;
 		stage.girlAnim = girl.GetComponent<Animator> ();
 		foreach (string n in new[] { "ToolBar", "ToolBarPos", "UIMask" }) {
@@ -37,11 +30,11 @@ public class PhotoUnlockTests
 		Host.Child ("RightTop", root).transform.position = new Vector3 (2, 1.5f, 0);
 		stage.count = Host.Add<Image> ("Count", root).transform;
 		stage.count.gameObject.AddComponent<DynamicAsset> ();
-		stage.btnPlay = UIBtn ("BtnPlay", root, stage.OnPlayClick);
-		stage.btnBack = UIBtn ("BtnBack", root, stage.OnBackClick);
+		stage.btnPlay = Host.Button ("BtnPlay", stage.OnPlayClick, root).transform;
+		stage.btnBack = Host.Button ("BtnBack", stage.OnBackClick, root).transform;
 		stage.btnBack.GetComponent<UIButton> ().enabled = false;
-		stage.btnFinish = UIBtn ("BtnFinish", root, stage.OnFinishClick);
-		stage.btnPicChoose = UIBtn ("BtnPicChoose", root, stage.OnMakeSurePic);
+		stage.btnFinish = Host.Button ("BtnFinish", stage.OnFinishClick, root).transform;
+		stage.btnPicChoose = Host.Button ("BtnPicChoose", stage.OnMakeSurePic, root).transform;
 		stage.btnPicChoose.gameObject.AddComponent<HeartBeatEffect> ().enabled = false;
 		stage.btnPicChoose.gameObject.SetActive (false);
 		stage._subBars = new Transform[3];
@@ -117,11 +110,11 @@ public class PhotoUnlockTests
 		stage.OnStartGame ();   // the scene starts the stage once the girl is in
 		Player.Run (1.1f);
 		Assert.False (stage.loading.activeSelf);
-		Click (stage.btnBack);  // the photo tool's panel is done: the play button comes
+		Host.Click (stage.btnBack);  // the photo tool's panel is done: the play button comes
 		Player.Run (1.1f);
 		Assert.True (stage.toolList[0].GetChild (0).GetChild (0).gameObject.activeSelf);
 		Assert.Equal (1f, stage.btnPlay.localScale.x, 3);
-		Click (stage.btnPlay);
+		Host.Click (stage.btnPlay);
 		Player.Run (1.1f);
 		Assert.Equal (1f, stage.howToPlay.localScale.x, 3);
 
@@ -189,7 +182,7 @@ public class PhotoUnlockTests
 		Assert.True (slots.GetChild (1).GetChild (0).gameObject.activeSelf);
 		Assert.False (slots.GetChild (0).GetChild (0).gameObject.activeSelf);
 		Assert.True (stage.btnPicChoose.GetComponent<HeartBeatEffect> ().enabled);
-		Click (stage.btnPicChoose);
+		Host.Click (stage.btnPicChoose);
 		Player.Run (1.6f);
 		Assert.True (stage.goBgForDecorate.activeSelf);
 		Assert.False (stage.picParent.gameObject.activeSelf);
@@ -210,7 +203,7 @@ public class PhotoUnlockTests
 		Assert.True (sticker.gameObject.activeSelf);
 		Assert.Equal (1f, sticker.localScale.x, 3);
 		Assert.Equal ("Stage5/sticker_02.png", sticker.GetComponent<Image> ().sprite.texture.name);
-		Click (stage.btnBack);
+		Host.Click (stage.btnBack);
 		Player.Run (0.6f);
 		stage.OnToolClick (new GameObject ("3"));
 		Player.Run (1.1f);
@@ -219,13 +212,13 @@ public class PhotoUnlockTests
 		Assert.True (stage.effect.gameObject.activeSelf);
 		Assert.Equal ("Stage5/lv_04.png", stage.effect.GetComponent<Image> ().sprite.texture.name);
 		Assert.Equal (0f, stage.btnFinish.localScale.x, 3);
-		Click (stage.btnBack);
+		Host.Click (stage.btnBack);
 		Player.Run (0.6f);
 		Assert.True (stage.toolList[2].GetChild (1).gameObject.activeSelf);
 		Assert.Equal (0.25f, stage.btnFinish.localScale.x, 3);
 
 		// finish: fans up, saved, share view with the photo area
-		Click (stage.btnFinish);
+		Host.Click (stage.btnFinish);
 		int fans = girl.fansCount;
 		Assert.InRange (fans, 11500, 12999);
 		Assert.Equal (fans, PlayerPrefs.GetInt ("girl:fansCount"));
@@ -238,41 +231,6 @@ public class PhotoUnlockTests
 		Player.Run (1.6f);
 		Assert.Equal (fans.ToString (), stage.shareView.txtFans.text);
 		Host.NoErrors ();
-	}
-
-	// A girl whose every layer the scene would hold: a sprite with its loader, two coloured children.
-	static Girl MakeGirl (Transform parent)
-	{
-		var girl = Host.Add<Girl> ("Girl", parent);
-		girl.gameObject.AddComponent<Animator> ();
-		foreach (var f in typeof (Girl).GetFields ()) {
-			if (f.FieldType != typeof (GameObject) || f.Name == "stage") {
-				continue;
-			}
-			var part = Host.Child (f.Name, girl.transform);
-			part.AddComponent<SpriteRenderer> ();
-			part.AddComponent<DynamicAsset> ();
-			for (int i = 0; i < 2; i++) {
-				var c = Host.Child ("c" + i, part.transform);
-				c.AddComponent<SpriteRenderer> ();
-				c.AddComponent<DynamicAsset> ();
-				c.AddComponent<MeshRenderer> ().sharedMaterial = new Material (Shader.Find ("Hue"));
-			}
-			f.SetValue (girl, part);
-		}
-		return girl;
-	}
-
-	static Transform UIBtn (string name, Transform parent, UnityEngine.Events.UnityAction action)
-	{
-		var b = Host.Add<UIButton> (name, parent);
-		b.onClick.AddListener (action);
-		return b.transform;
-	}
-
-	static void Click (Transform button)
-	{
-		ExecuteEvents.Execute (button.gameObject, new PointerEventData (null), ExecuteEvents.pointerClickHandler);
 	}
 
 	// A box of that type on screen that no other collider covers.
@@ -302,10 +260,7 @@ public class PhotoUnlockTests
 		Host.Begin ("Map");
 		UnlockManager um = Ids ();
 		Host.Png ("Buttons/btn_lock.png");
-		var storePrefab = new GameObject ("StoreView");
-		storePrefab.SetActive (false);
-		storePrefab.AddComponent<StoreView> ();
-		Player.AddResource ("Prefabs/StoreView", storePrefab);
+		Host.Prefab<StoreView> ("StoreView");
 
 		UnlockItem locked = Item ("dress_3", UnlockItem.UnlockType.Item);
 		Player.Run (0.1f);

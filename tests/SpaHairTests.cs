@@ -14,23 +14,16 @@ public class SpaHairTests
 		var face = Box ("facial_scrub", new Vector3 (0, 2, 1), 1.2f);
 		Box ("black_rim", new Vector3 (4, 2, 1), 1.2f);
 		Host.Png ("Stage3/facial-scrub_01.png", 100, 100);
-		var scrubLayer = girl.facialScrub;
-		scrubLayer.transform.position = face.transform.position;
-		scrubLayer.AddComponent<RenderTexturePainter> ();
-		scrubLayer.AddComponent<PaintCompleteChecker> ();
-		scrubLayer.AddComponent<TextureLoader> ();
+		girl.facialScrub.transform.position = face.transform.position;
 		var rim = girl.blackRim;
 		rim.transform.position = new Vector3 (4, 2, 0);
 		rim.GetComponent<SpriteRenderer> ().sprite = Sprite.Create (new Texture2D (100, 100), new Rect (0, 0, 100, 100), new Vector2 (0.5f, 0.5f), 100);
-		rim.AddComponent<RenderTexturePainter> ();
-		rim.AddComponent<PaintCompleteChecker> ();
 
 		var tools = stage.toolList = Tools (6);
 		stage._subBars = Enumerable.Range (0, 6).Select (i => new GameObject ("bar" + i).transform).ToArray ();
 		stage.btnBack = Button ("back").transform;
-		var maskBack = Button ("maskBack");
+		var maskBack = Button ("maskBack", stage.OnMaskBackClick);
 		stage.btnMaskBack = maskBack.transform;
-		maskBack.onClick.AddListener (stage.OnMaskBackClick);
 		stage.psForMask = Host.Add<ParticleSystem> ("psMask");
 		stage.steam = new GameObject ("steam").transform;
 		stage.steam.gameObject.SetActive (false);
@@ -145,7 +138,7 @@ public class SpaHairTests
 		}
 		Assert.Equal ("Stage3/facial-mask_02.png", girl.facialMask.GetComponent<DynamicAsset> ().url);
 		Player.Run (0.6f);
-		Click (maskBack);
+		Host.Click (maskBack);
 		Assert.True (steps[4]);
 		Player.Run (3.9f);
 		Assert.True (girl.facialMask.activeSelf);
@@ -177,7 +170,6 @@ public class SpaHairTests
 	{
 		var stage = Stage<Stage4> ("Stage4", out Girl girl);
 		girl.gameObject.SetActive (false);
-		Player.AddResource ("Mat/girl_tex_Mat_Hair", new Material (Shader.Find ("Hair")));
 		var back = Host.Add<GirlBack> ("girlBack");
 		var anim = stage.girlAnim = back.gameObject.AddComponent<Animator> ();
 		stage.girlBack = back;
@@ -197,9 +189,8 @@ public class SpaHairTests
 		back.sprWaterOnHead = Host.Add<SpriteRenderer> ("waterOnHead", back.transform);
 		back.sprWaterOnHead.gameObject.SetActive (false);
 
-		var btnBack = Button ("back");
+		var btnBack = Button ("back", stage.OnBackClick);
 		stage.btnBack = btnBack.transform;
-		btnBack.onClick.AddListener (stage.OnBackClick);
 		stage._subBars = Enumerable.Range (0, 3).Select (i => new GameObject ("bar" + i).transform).ToArray ();
 		stage.toolBar = GameObject.Find ("ToolBar").transform;
 		var tools = stage.toolList = Tools (9);
@@ -324,7 +315,7 @@ public class SpaHairTests
 			stage.OnToolClick (new GameObject ((t + 1).ToString ()));
 			Player.Run (1.6f);
 			picks[t] (new GameObject (names[t]));
-			Click (btnBack);
+			Host.Click (btnBack);
 			Assert.True (steps[6 + t]);
 			Player.Run (1);
 		}
@@ -393,45 +384,13 @@ public class SpaHairTests
 
 	// ---- the host's part: scene objects, drags and clicks ----
 
-	/// <summary>A stage with the objects StageBase finds, its star counter and a girl with every layer.</summary>
+	/// <summary>A stage with the objects StageBase finds, its finger hint and the girl.</summary>
 	static T Stage<T> (string scene, out Girl girl) where T : StageBase
 	{
-		Host.Begin (scene);
-		foreach (string n in new[] { "ToolBar", "ToolBarPos", "UIMask" }) {
-			new GameObject (n);
-		}
-		var stage = Host.Add<T> (scene);
-		girl = stage.girl = Host.Add<Girl> ("girl");
-		girl.gameObject.AddComponent<Animator> ();
-		girl.stage = stage.gameObject;
-		foreach (var f in typeof (Girl).GetFields ().Where (f => f.FieldType == typeof (GameObject) && f.Name != "stage")) {
-			var layer = Layer (f.Name, girl.transform);
-			f.SetValue (girl, layer);
-			if (f.Name.StartsWith ("hairDefault_")) {
-				Host.Add<MeshRenderer> ("mesh", layer.transform);
-			} else if (f.Name.StartsWith ("hairDefaultEx")) {
-				Layer ("colour1", layer.transform);
-				Layer ("colour2", layer.transform);
-			}
-		}
-		girl.sprWater = Host.Add<SpriteRenderer> ("water", girl.transform);
-		var star = stage.star = Host.Add<StarManager> ("stars");
-		star.txtCount = Host.Add<Text> ("count", star.transform);
-		star.starIcon = star.txtCount.transform;
-		star.starPrefab = new GameObject ("star");
-		star.starPrefab.SetActive (false);
-		stage.psForTools = Host.Add<ParticleSystem> ("psTools");
+		var stage = Host.Stage<T> (scene);
+		girl = stage.girl;
 		stage.finger = Host.Add<SpriteRenderer> ("finger").transform;
-		stage.btnFinish = Host.Add<UIButton> ("finish").transform;
-		stage.btnFinish.localScale = Vector3.zero;
 		return stage;
-	}
-
-	static GameObject Layer (string name, Transform parent)
-	{
-		var sr = Host.Add<SpriteRenderer> (name, parent);
-		sr.gameObject.AddComponent<DynamicAsset> ();
-		return sr.gameObject;
 	}
 
 	/// <summary>Runs the stage's Start and hands back its step flags.</summary>
@@ -469,17 +428,13 @@ public class SpaHairTests
 		return sr.gameObject;
 	}
 
-	static UIButton Button (string name)
+	/// <summary>A back button, hidden and disabled until the stage shows it.</summary>
+	static UIButton Button (string name, UnityEngine.Events.UnityAction onClick = null)
 	{
-		var b = Host.Add<UIButton> (name);
+		var b = Host.Button (name, onClick);
 		b.enabled = false;
 		b.transform.localScale = Vector3.zero;
 		return b;
-	}
-
-	static void Click (Component c)
-	{
-		ExecuteEvents.Execute (c.gameObject, new PointerEventData (null), ExecuteEvents.pointerClickHandler);
 	}
 
 	/// <summary>Points 0.25 apart over the unit square around c.</summary>
@@ -488,14 +443,9 @@ public class SpaHairTests
 		return Enumerable.Range (0, 25).Select (k => new Vector3 (c.x - 0.5f + k % 5 * 0.25f, c.y - 0.5f + k / 5 * 0.25f, 0)).ToArray ();
 	}
 
-	static Vector2 Px (Vector3 w)
-	{
-		return new Vector2 (640 + w.x * 72, 360 + w.y * 72);
-	}
-
 	static PointerEventData At (Vector3 w)
 	{
-		return new PointerEventData (null) { position = Px (w) };
+		return new PointerEventData (null) { position = Host.Px (w) };
 	}
 
 	/// <summary>Drags a UI tool from the first point through all of them, one drag step a frame of dt.</summary>
@@ -512,11 +462,11 @@ public class SpaHairTests
 	/// <summary>Presses the mouse on a world tool and drags it through the points, a frame each.</summary>
 	static void MouseSweep (Transform tool, Vector3[] points)
 	{
-		Player.MouseDown (Px (tool.position));
+		Player.MouseDown (Host.Px (tool.position));
 		foreach (var p in points) {
 			Player.Frame ();
-			Player.MouseDrag (Px (p));
+			Player.MouseDrag (Host.Px (p));
 		}
-		Player.MouseUp (Px (points[points.Length - 1]));
+		Player.MouseUp (Host.Px (points[points.Length - 1]));
 	}
 }

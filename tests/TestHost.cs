@@ -3,6 +3,9 @@ using System.IO;
 using System.IO.Compression;
 using System.Reflection;
 using UnityEngine;
+using UnityEngine.Events;
+using UnityEngine.EventSystems;
+using UnityEngine.UI;
 using Xunit;
 
 // Engine state is static: the tests run one at a time.
@@ -22,6 +25,12 @@ public static class Host
 		UnlockManager.downloadLink = string.Empty;
 		Player.dataPath = Path.Combine (Path.GetTempPath (), "makeover-tests", Guid.NewGuid ().ToString ("N"));
 		Directory.CreateDirectory (Path.Combine (Player.dataPath, "assets"));
+		return MainCamera ();
+	}
+
+	/// <summary>A main camera at z=-10 (orthographic size 5 over the 1280x720 screen).</summary>
+	public static Camera MainCamera ()
+	{
 		var camera = Add<Camera> ("Main Camera");
 		camera.gameObject.tag = "MainCamera";
 		camera.transform.position = new Vector3 (0, 0, -10);
@@ -69,6 +78,112 @@ public static class Host
 			}
 		}
 		throw new ArgumentException ("no field " + field + " on " + target.GetType ().Name);
+	}
+
+	/// <summary>
+	/// A stage scene as StageBase finds it: tool bar and its place, input mask, star counter, tool
+	/// particles, a hidden finish button and the girl.
+	/// </summary>
+	public static T Stage<T> (string scene) where T : StageBase
+	{
+		Begin (scene);
+		var s = Add<T> (scene);
+		new GameObject ("ToolBar").transform.position = new Vector3 (0, -3, 0);
+		new GameObject ("ToolBarPos").transform.position = new Vector3 (0, -3, 0);
+		new GameObject ("UIMask");
+		s.star = Add<StarManager> ("Stars");
+		s.star.txtCount = Add<Text> ("Count", s.star.transform);
+		s.star.starIcon = Child ("Icon", s.star.transform).transform;
+		s.star.starIcon.position = new Vector3 (-5, 4, 0);
+		s.star.starPrefab = Child ("Star", s.star.transform);
+		s.star.starPrefab.SetActive (false);
+		s.btnFinish = Button ("BtnFinish", () => s.SendMessage ("FinishStage")).transform;
+		s.btnFinish.localScale = Vector3.zero;
+		s.psForTools = Add<ParticleSystem> ("PsTools");
+		s.girl = Girl (null, s.gameObject);
+		return s;
+	}
+
+	/// <summary>
+	/// The girl prefab: a layer (SpriteRenderer + DynamicAsset) per GameObject field, painters on the
+	/// painted layers, two colour children under each hair layer, her water sprite, the hair material.
+	/// </summary>
+	public static Girl Girl (Transform parent = null, GameObject stage = null)
+	{
+		var girl = Add<Girl> ("Girl", parent);
+		girl.gameObject.AddComponent<Animator> ();
+		girl.gameObject.AddComponent<Bones2D.Armature> ();
+		girl.stage = stage;
+		girl.colors = new[] { 359, 330, 246, 23, 68, 297, 182, 347 };   // as her Start sets them, for a stage that starts first
+		girl.sprWater = Add<SpriteRenderer> ("sprWater", girl.transform);
+		Player.AddResource ("Mat/girl_tex_Mat_Hair", new Material (Shader.Find ("Hair")));
+		string[] painted = { "browEx", "browEx_1", "linerEx", "eyeShadowEx", "lipStickEx", "lipStickExUp", "blusherExEx", "facialScrub", "blackRim" };
+		foreach (FieldInfo f in typeof (Girl).GetFields ()) {
+			if (f.FieldType != typeof (GameObject) || f.Name == "stage") {
+				continue;
+			}
+			var layer = Add<SpriteRenderer> (f.Name, girl.transform).gameObject;
+			layer.AddComponent<DynamicAsset> ();
+			if (Array.IndexOf (painted, f.Name) >= 0) {
+				layer.AddComponent<RenderTexturePainter> ();
+				layer.AddComponent<PaintCompleteChecker> ();
+				layer.AddComponent<TextureLoader> ();
+			}
+			for (int i = 0; f.Name.StartsWith ("hair") && i < 2; i++) {
+				var kid = Child ("colour" + i, layer.transform);
+				if (f.Name.StartsWith ("hairDefault_")) {
+					kid.AddComponent<MeshRenderer> ().sharedMaterial = new Material (Shader.Find ("Hair"));
+				} else {
+					kid.AddComponent<SpriteRenderer> ();
+					kid.AddComponent<DynamicAsset> ();
+				}
+			}
+			f.SetValue (girl, layer);
+		}
+		return girl;
+	}
+
+	/// <summary>A pop-up prefab under Prefabs/: T on an inactive object, a child for each Text or Image field.</summary>
+	public static T Prefab<T> (string name) where T : Component
+	{
+		var go = new GameObject (name);
+		go.SetActive (false);
+		var pop = go.AddComponent<T> ();
+		foreach (FieldInfo f in typeof (T).GetFields ()) {
+			if (typeof (Graphic).IsAssignableFrom (f.FieldType)) {
+				f.SetValue (pop, Child (f.Name, go.transform).AddComponent (f.FieldType));
+			}
+		}
+		Player.AddResource ("Prefabs/" + name, go);
+		return pop;
+	}
+
+	/// <summary>A UIButton on go that calls onClick (when given) on a click.</summary>
+	public static UIButton Button (GameObject go, UnityAction onClick = null)
+	{
+		var b = go.AddComponent<UIButton> ();
+		if (onClick != null) {
+			b.onClick.AddListener (onClick);
+		}
+		return b;
+	}
+
+	/// <summary>A UIButton on a new object (under parent, if given) that calls onClick (when given).</summary>
+	public static UIButton Button (string name, UnityAction onClick = null, Transform parent = null)
+	{
+		return Button (Child (name, parent), onClick);
+	}
+
+	/// <summary>A tap on the object, as the event system delivers it.</summary>
+	public static void Click (Component c)
+	{
+		ExecuteEvents.Execute (c.gameObject, new PointerEventData (null), ExecuteEvents.pointerClickHandler);
+	}
+
+	/// <summary>The screen point of a world point: (640, 360) is the origin, 72 px a unit.</summary>
+	public static Vector2 Px (Vector3 world)
+	{
+		return new Vector2 (640 + 72 * world.x, 360 + 72 * world.y);
 	}
 
 	/// <summary>Writes a tiny grey PNG of that size under StreamingAssets (assets/path).</summary>
