@@ -17,6 +17,7 @@ public class PhotoUnlockTests
 		Host.Png ("Stage5/background_03.png");
 		Host.Png ("Stage5/sticker_02.png");
 		Host.Png ("Stage5/lv_04.png");
+		Host.Png ("Stage4/haircolur/hair1_colu1.png");
 
 		var root = new GameObject ("Stage5").transform;
 		Girl girl = Host.Girl (root, root.gameObject);
@@ -106,8 +107,10 @@ public class PhotoUnlockTests
 		}
 		stage.psForTools = Host.Add<ParticleSystem> ("ToolPs", root);
 
+		// the scene starts the stage once the girl's hair colour is in
+		girl.hairDefaultEx_1.transform.GetChild (0).GetComponent<DynamicAsset> ().onInited.AddListener (stage.OnStartGame);
 		Player.Frame ();
-		stage.OnStartGame ();   // the scene starts the stage once the girl is in
+		Assert.True (stage.loading.activeSelf);
 		Player.Run (1.1f);
 		Assert.False (stage.loading.activeSelf);
 		Host.Click (stage.btnBack);  // the photo tool's panel is done: the play button comes
