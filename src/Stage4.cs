@@ -290,6 +290,8 @@ public class Stage4 : StageBase
 	public void EnableRollDrag()
 	{
 		_isRolling = false;
+		dragForRoll.gameObject.SetActive(true);
+		dragForRoll.enabled = true;
 		// Four rolled spots complete step 4; earlier calls only release the lock.
 		if (_rollCount >= 4)
 		{

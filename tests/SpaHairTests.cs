@@ -273,8 +273,7 @@ public class SpaHairTests
 
 		// Rolls: each spot plays its clip, whose event straightens that lock.
 		for (int k = 1; k <= 4; k++) {
-			roller.gameObject.SetActive (true);   // taken from the board again
-			roller.enabled = true;
+			Assert.True (roller.gameObject.activeSelf && roller.enabled);
 			Sweep (roller, 1 / 60f, rollSpots[k - 1].transform.position);
 			Assert.Equal ("girl_back_straight" + k, anim.currentState);
 			Assert.False (rollSpots[k - 1].GetComponent<BoxCollider2D> ().enabled);
