@@ -79,23 +79,32 @@ public class SpriteDrag : MonoBehaviour
 	}
 
 	void CheckHover() {
-		Transform t = triggerPos != null ? triggerPos : transform;
-		List<Collider2D> hits = new List<Collider2D>();
-		foreach (Collider2D c in Physics2D.OverlapPointAll(new Vector2(t.position.x, t.position.y)))
-			if (!IsOwn(c.transform))
-				hits.Add(c);
-		if (hits.Count > 0) {
+		Collider2D[] hits = Hovered(transform, triggerPos);
+		if (hits.Length > 0) {
 			_hovering = true;
-			gameObject.SendMessage("OnHover", hits.ToArray(), SendMessageOptions.DontRequireReceiver);
+			gameObject.SendMessage("OnHover", hits, SendMessageOptions.DontRequireReceiver);
 		} else if (_hovering) {
 			_hovering = false;
 			gameObject.SendMessage("OnHoverOut", SendMessageOptions.DontRequireReceiver);
 		}
 	}
 
-	bool IsOwn(Transform t) {
+	/// <summary>
+	/// The colliders under triggerPos (the tool itself if unset), other than the tool's own. Both
+	/// drags use it.
+	/// </summary>
+	public static Collider2D[] Hovered(Transform tool, Transform triggerPos) {
+		Transform t = triggerPos != null ? triggerPos : tool;
+		List<Collider2D> hits = new List<Collider2D>();
+		foreach (Collider2D c in Physics2D.OverlapPointAll(new Vector2(t.position.x, t.position.y)))
+			if (!IsOwn(tool, c.transform))
+				hits.Add(c);
+		return hits.ToArray();
+	}
+
+	static bool IsOwn(Transform tool, Transform t) {
 		for (; t != null; t = t.parent)
-			if (t == transform)
+			if (t == tool)
 				return true;
 		return false;
 	}

@@ -1,5 +1,4 @@
 using System;
-using System.Collections.Generic;
 using DG.Tweening;
 using UnityEngine;
 using UnityEngine.Events;
@@ -84,14 +83,10 @@ public class UGUIDrag : MonoBehaviour, IBeginDragHandler, IDragHandler, IEndDrag
 	}
 
 	void CheckHover() {
-		Transform t = triggerPos != null ? triggerPos : transform;
-		List<Collider2D> hits = new List<Collider2D>();
-		foreach (Collider2D c in Physics2D.OverlapPointAll(new Vector2(t.position.x, t.position.y)))
-			if (!IsOwn(c.transform))
-				hits.Add(c);
-		if (hits.Count > 0) {
+		Collider2D[] hits = SpriteDrag.Hovered(transform, triggerPos);
+		if (hits.Length > 0) {
 			_hovering = true;
-			gameObject.SendMessage("OnHover", hits.ToArray(), SendMessageOptions.DontRequireReceiver);
+			gameObject.SendMessage("OnHover", hits, SendMessageOptions.DontRequireReceiver);
 			foreach (Collider2D c in hits) {
 				if (!_dragging)
 					break;
@@ -101,12 +96,5 @@ public class UGUIDrag : MonoBehaviour, IBeginDragHandler, IDragHandler, IEndDrag
 			_hovering = false;
 			gameObject.SendMessage("OnHoverOut", SendMessageOptions.DontRequireReceiver);
 		}
-	}
-
-	bool IsOwn(Transform t) {
-		for (; t != null; t = t.parent)
-			if (t == transform)
-				return true;
-		return false;
 	}
 }
