@@ -31,7 +31,8 @@ public class MapGirlTests
 			Host.Png (png);
 		}
 		Player.AddResource (vo0, AudioClip.Create ("vo0", 44100 * 5, 1, 44100, false));
-		Host.Prefab<RankView> ("RankView");
+		var rankPrefab = Host.Prefab<RankView> ("RankView");
+		Host.Button ("BtnClose", rankPrefab.OnClose, rankPrefab.transform);
 		Host.Prefab<ProfileOverView> ("ProfileOverView");
 		Host.Prefab<StoreView> ("StoreView");
 
@@ -86,7 +87,7 @@ public class MapGirlTests
 		Assert.Equal ("76", rank.txtRank.text);
 		Assert.Equal ("25000", rank.txtFans.text);
 		Assert.True (Host.Get<bool> (map, "_isChoosing"));
-		rank.OnClose ();
+		Host.Click (rank.GetComponentInChildren<UIButton> ());
 		Assert.False (Host.Get<bool> (map, "_isChoosing"));
 		map.ShowProfileView ();
 		var profile = map.popParent.GetComponentInChildren<ProfileOverView> ();

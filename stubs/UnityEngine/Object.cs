@@ -134,6 +134,9 @@ namespace UnityEngine
 			if (v == null) return null;
 			if (v is Object o) return map.TryGetValue(o, out object m) ? m : o;
 			Type t = v.GetType();
+			// A listener bound to an object of the copied hierarchy is bound to that object's copy.
+			if (v is Delegate d && d.Target is Object target && map.TryGetValue(target, out object bound))
+				return Delegate.CreateDelegate(t, bound, d.Method);
 			if (t.IsValueType || v is string || v is Delegate || v is Type) return v;
 			if (map.TryGetValue(v, out object done)) return done;
 			if (v is Array a)
