@@ -21,7 +21,7 @@ public class ChatManager : MonoBehaviour
 	private float m_passedTime = 0;
 
 	// 강제로 넘어갈 수 있는 최고 인덱스
-	private int maxIndex = -1;
+	protected int maxIndex = -1;
 
 	public class ChatInfo
 	{
@@ -58,7 +58,7 @@ public class ChatManager : MonoBehaviour
 	/// On the last line (index totalChildCount-1) the stage gets OnFinish and the bubble stays up.
 	/// Past maxIndex the bubble is hidden instead.
 	/// </summary>
-	public void OnNext()
+	public virtual void OnNext()
 	{
 		if(totalChildCount-1 <= _index)
 		{

@@ -29,11 +29,11 @@ public void Init ()
             this.totalChildCount = 5;
 		}
 
-    public void OnNext()
+    public override void OnNext()
         {
-            // When _index is 3, the OMG animation starts before base.OnNext, so the animation and
-            // the fifth line's audio start together.
-            if(this._index == 3) {
+            // When _index is 3 and the max index lets the fifth line play, the OMG animation starts
+            // before base.OnNext, so the animation and the fifth line's audio start together.
+            if(this._index == 3 && (maxIndex == -1 || maxIndex > 3)) {
                 anim.Play("girl_front_talk_OMGthatsmydream");
             }
         
