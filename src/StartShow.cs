@@ -65,9 +65,8 @@ public class StartShow : MonoBehaviour {
 		this._rect = TakePhoto ();
 		Sprite sprPhoto = Sprite.Create(this._texture, this._rect, new Vector2(0.5f, 0.5f));
 
-		// Incremented before the lookup, so the first photo goes to "photo1".
-		this._photoCount++;
-		var photo = GameObject.Find ("photo" + this._photoCount).GetComponent<UnityEngine.UI.Image> ();
+		// OnNextPose counts the shot once it lands, so the first photo goes to "photo1".
+		var photo = GameObject.Find ("photo" + (this._photoCount + 1)).GetComponent<UnityEngine.UI.Image> ();
         var pos = this.imgPhotoEffect.transform.position;
 
 		this.imgPhotoEffect.overrideSprite = sprPhoto;
@@ -81,8 +80,6 @@ public class StartShow : MonoBehaviour {
 				this.imgPhotoEffect.transform.DOScale(Vector3.zero, 0.5f).OnComplete(() => {
 					this.imgPhotoEffect.transform.position = pos;
 
-					// OnNextPose increments _photoCount again, so each shot advances the count
-					// twice.
 					OnNextPose();
                     
 					if(_photoCount >= 4) {

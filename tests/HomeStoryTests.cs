@@ -134,11 +134,15 @@ public class HomeStoryTests
 		Assert.False (show.cameraForPhoto.enabled);
 		Assert.Null (GameObject.Find ("photo2").GetComponent<Image> ().overrideSprite);
 		Near (effectPos, show.imgPhotoEffect.transform.position);
-		Assert.Equal ("girl_front_exp3", Pose (show, 2));
+		Assert.Equal ("girl_front_exp2", Pose (show, 1));
 
 		Player.Run (1f);
 		Assert.Equal (lines [1].text, chat.txt.text);
 		Assert.Equal (lines [1].audioPath, Voice ());
+		Host.Click (btnPhoto);   // each shot counts once: the second lands in photo2
+		Player.Run (1.6f);
+		Assert.NotNull (GameObject.Find ("photo2").GetComponent<Image> ().overrideSprite);
+		Assert.Equal ("girl_front_exp3", Pose (show, 2));
 		Player.Run (7.5f);   // the third line is the max index: the bubble hides after it
 		Assert.False (chat.gameObject.activeSelf);
 		Assert.Equal (lines [2].text, chat.txt.text);
@@ -151,7 +155,9 @@ public class HomeStoryTests
 		Near (new Vector3 (10, 0, 0), show.girlAnim.transform.localPosition);
 		Player.Run (7.5f);
 		Assert.Equal ("girl_front_walking", show.girlAnim.currentState);
-		Player.Run (2f);
+		Player.Run (1f);   // the fourth line ran out at the max index: no OMG talk while she walks
+		Assert.Equal ("girl_front_walking", show.girlAnim.currentState);
+		Player.Run (1f);
 		Near (show.girlPosition.position, show.girlAnim.transform.position);
 		Assert.Equal ("girl_front_talk_OMGthatsmydream", show.girlAnim.currentState);
 		Assert.Equal (lines [4].text, chat.txt.text);
@@ -189,7 +195,7 @@ public class HomeStoryTests
 		chat.OnNext ();
 		chat.OnNext ();
 		Assert.Null (chat.anim.currentState);
-		chat.OnNext ();   // leaving the fourth line starts the OMG talk
+		Player.Run (8f);   // the fourth line runs out: the timer's advance starts the OMG talk
 		Assert.Equal ("girl_front_talk_OMGthatsmydream", chat.anim.currentState);
 		Assert.Equal (chat.chatList [4].text, chat.txt.text);
 		Assert.True (show.PopUi.activeSelf);
