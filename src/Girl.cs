@@ -1164,14 +1164,17 @@ public class Girl : CharactorBase
             coat_cloth_r_DefaultEX.SetActive(false);
 
             //如果是裙子先设置裙子的图片
+            // A sleeve comes back only where the cloth or dress has that side piece, as
+            // OnChangeCloth and OnChangeDressCloth show it.
+            string spath = getSteamingAssetsPath();
             if (_isDress)
             {
-                dress_cloth_l_DefaultEX.SetActive(true);
-                dress_cloth_r_DefaultEX.SetActive(true);
+                dress_cloth_l_DefaultEX.SetActive(_dressId != -1 && IsFileExists(spath + "Stage2/dresss_l_" + _dressId.ToString("D2") + ".png"));
+                dress_cloth_r_DefaultEX.SetActive(_dressId != -1 && IsFileExists(spath + "Stage2/dresss_r_" + _dressId.ToString("D2") + ".png"));
             }
             else {
-                cloth_r_DefaultEX.SetActive(true);
-                cloth_l_DefaultEX.SetActive(true);
+                cloth_r_DefaultEX.SetActive(_clothId != -1 && IsFileExists(spath + "Stage2/cloth_r_" + _clothId.ToString("D2") + ".png"));
+                cloth_l_DefaultEX.SetActive(_clothId != -1 && IsFileExists(spath + "Stage2/cloth_l_" + _clothId.ToString("D2") + ".png"));
             }
             return;
         }

@@ -120,6 +120,7 @@ public class MakeupDressTests
 			s.OnChangeShoes, s.OnChangeCoat, s.OnChangeHeadDress };
 		Player.Run (1);
 		Assert.True (g.clothDefault.activeSelf);
+		Assert.False (g.cloth_l_DefaultEX.activeSelf || g.cloth_r_DefaultEX.activeSelf);   // no coat, and the default cloth has no sleeve pieces
 		Assert.True (g.pantsDefault.activeSelf);
 		Assert.False (g.headdress.activeSelf);
 
