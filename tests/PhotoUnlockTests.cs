@@ -262,6 +262,11 @@ public class PhotoUnlockTests
 	{
 		Host.Begin ("Map");
 		UnlockManager um = Ids ();
+		um.SetMapLevel (3);
+		UnlockManager.currentLv = 3;
+		um.ResetMapLevel ();
+		um.Init ();   // as a restart reads it back
+		Assert.Equal ((1, 1), (um.GetUnlockMapLevel (), UnlockManager.currentLv));
 		Host.Png ("Buttons/btn_lock.png");
 		Host.Prefab<StoreView> ("StoreView");
 
