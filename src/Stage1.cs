@@ -47,8 +47,8 @@ public class Stage1 : StageBase
     public void Init()
     {
         // Calls after the target is reached are ignored, so extra callbacks cannot push the count
-        // further.
-        if (_initedCount >= _initCount)
+        // further. A target of 0 lets the one call from Start through to hide the overlay.
+        if (_initCount > 0 && _initedCount >= _initCount)
             return;
 
         _initedCount++;
