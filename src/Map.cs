@@ -309,7 +309,7 @@ public class Map : MonoBehaviour
 		_texture.Apply ();
 
 		RenderTexture.active = null;
-		rt = null;
+		Destroy (rt);
 
 		return new Rect (0, 0, width, heigth);
 	}

@@ -238,7 +238,7 @@ public class Stage5 : StageBase
 
         RenderTexture.active = null;
 
-        rt = null;
+        Destroy(rt);
 
         photoCanvas.worldCamera = Camera.main;
 

@@ -51,7 +51,7 @@ public class StartShow : MonoBehaviour {
 		this._texture.ReadPixels(r, 0, 0);
 		this._texture.Apply();
 		RenderTexture.active = null;
-		rt1 = null;
+		Destroy(rt1);
 
 		return new Rect (0f, 0f, width, height);
 	}
