@@ -10,13 +10,15 @@ public class CharactorBase : MonoBehaviour
 
     public bool IsFileExists(string path)
     {
-        WWW www = new WWW(path);
-        // Spins on the calling thread until the request finishes, so the frame stalls for the
-        // whole load.
-        while (!www.isDone)
+        using (WWW www = new WWW(path))
         {
+            // Spins on the calling thread until the request finishes, so the frame stalls for the
+            // whole load.
+            while (!www.isDone)
+            {
+            }
+            return www.error == null;
         }
-        return www.error == null;
     }
 
     // Start is called before the first frame update

@@ -25,7 +25,7 @@ namespace UnityEngine
 	}
 
 	/// <summary>Reads file://, jar:file://X!/Y (file Y inside folder X) and plain paths at once.</summary>
-	public class WWW : CustomYieldInstruction
+	public class WWW : CustomYieldInstruction, IDisposable
 	{
 		public WWW(string url)
 		{
@@ -38,6 +38,8 @@ namespace UnityEngine
 		public byte[] bytes { get; }
 		public string error { get; }
 		public override bool keepWaiting => !isDone;
+		/// <summary>The file was read whole in the constructor, so no request is left to free.</summary>
+		public void Dispose() { }
 
 		static string LocalPath(string url)
 		{
