@@ -33,6 +33,7 @@ public class PhotoPopUp : MonoBehaviour
 		texture.Apply ();
 		_camera.targetTexture = null;
 		RenderTexture.active = null;
+		Destroy (rt);
 		photo.sprite = Sprite.Create (texture, new Rect (0, 0, width, height), new Vector2 (0.5f, 0.5f));
 	}
 
