@@ -115,7 +115,7 @@ public class Girl : CharactorBase
     public GameObject blackRim;
 
     public GameObject facialMask;
-    int _maskId = -0;
+    int _maskId = 0;
 
     public SpriteRenderer sprWater;
 
@@ -1385,24 +1385,24 @@ public class Girl : CharactorBase
         _colorIndex = colorIndex;
         // colors holds hue values used as the shader _Hue. Example: index 3 sets a hue of 23. An
         // index outside 0 to 7 throws.
-        hairDefault_1.transform.GetChild(0).gameObject.GetComponent<MeshRenderer>().materials[0].SetFloat("_Hue", (float)colors[_colorIndex]);
-        hairDefault_2.transform.GetChild(0).gameObject.GetComponent<MeshRenderer>().materials[0].SetFloat("_Hue", (float)colors[_colorIndex]);
-        hairDefault_3.transform.GetChild(0).gameObject.GetComponent<MeshRenderer>().materials[0].SetFloat("_Hue", (float)colors[_colorIndex]);
-        hairDefault_4.transform.GetChild(0).gameObject.GetComponent<MeshRenderer>().materials[0].SetFloat("_Hue", (float)colors[_colorIndex]);
+        hairDefault_1.transform.GetChild(0).gameObject.GetComponent<MeshRenderer>().materials[0].SetFloat("_Hue", colors[_colorIndex]);
+        hairDefault_2.transform.GetChild(0).gameObject.GetComponent<MeshRenderer>().materials[0].SetFloat("_Hue", colors[_colorIndex]);
+        hairDefault_3.transform.GetChild(0).gameObject.GetComponent<MeshRenderer>().materials[0].SetFloat("_Hue", colors[_colorIndex]);
+        hairDefault_4.transform.GetChild(0).gameObject.GetComponent<MeshRenderer>().materials[0].SetFloat("_Hue", colors[_colorIndex]);
 
-        hairDefaultEx_1.GetComponent<SpriteRenderer>().material.SetFloat("_Hue", (float)colors[_colorIndex]);
-        hairDefaultEx_2.GetComponent<SpriteRenderer>().material.SetFloat("_Hue", (float)colors[_colorIndex]);
-        hairDefaultEx_3.GetComponent<SpriteRenderer>().material.SetFloat("_Hue", (float)colors[_colorIndex]);
-        hairDefaultEx_4.GetComponent<SpriteRenderer>().material.SetFloat("_Hue", (float)colors[_colorIndex]);
+        hairDefaultEx_1.GetComponent<SpriteRenderer>().material.SetFloat("_Hue", colors[_colorIndex]);
+        hairDefaultEx_2.GetComponent<SpriteRenderer>().material.SetFloat("_Hue", colors[_colorIndex]);
+        hairDefaultEx_3.GetComponent<SpriteRenderer>().material.SetFloat("_Hue", colors[_colorIndex]);
+        hairDefaultEx_4.GetComponent<SpriteRenderer>().material.SetFloat("_Hue", colors[_colorIndex]);
     }
 
     public void OnSetLittleHairColor(int colorIndex) {
         // The little colour only tints the overlay children and is not reapplied after Init.
         _littleColorIndex = colorIndex;
-        hairDefaultEx_1.transform.GetChild(0).gameObject.GetComponent<SpriteRenderer>().material.SetFloat("_Hue", (float)colors[_littleColorIndex]);
-        hairDefaultEx_2.transform.GetChild(0).gameObject.GetComponent<SpriteRenderer>().material.SetFloat("_Hue", (float)colors[_littleColorIndex]);
-        hairDefaultEx_3.transform.GetChild(0).gameObject.GetComponent<SpriteRenderer>().material.SetFloat("_Hue", (float)colors[_littleColorIndex]);
-        hairDefaultEx_3.transform.GetChild(1).gameObject.GetComponent<SpriteRenderer>().material.SetFloat("_Hue", (float)colors[_littleColorIndex]);
+        hairDefaultEx_1.transform.GetChild(0).gameObject.GetComponent<SpriteRenderer>().material.SetFloat("_Hue", colors[_littleColorIndex]);
+        hairDefaultEx_2.transform.GetChild(0).gameObject.GetComponent<SpriteRenderer>().material.SetFloat("_Hue", colors[_littleColorIndex]);
+        hairDefaultEx_3.transform.GetChild(0).gameObject.GetComponent<SpriteRenderer>().material.SetFloat("_Hue", colors[_littleColorIndex]);
+        hairDefaultEx_3.transform.GetChild(1).gameObject.GetComponent<SpriteRenderer>().material.SetFloat("_Hue", colors[_littleColorIndex]);
     }
 
 	void Start () {
