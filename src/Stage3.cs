@@ -135,8 +135,8 @@ public class Stage3 : StageBase
         // Soap is done, so tools 1 to 5 unlock while soap itself stays greyed and undraggable.
         InitScroll(1, 6);
         StartCoroutine(PlayPsDelay(toolList[0]));
-        star.StarFly(toolList[0].position, 15);
-        girl.IncreasStar(15);
+        star.StarFly(toolList[0].position, toolFinishStarCount);
+        girl.IncreasStar(toolFinishStarCount);
         girl.HideDirty();
     }
 
@@ -174,8 +174,8 @@ public class Stage3 : StageBase
     IEnumerator AddStar(Vector3 pos)
     {
         yield return new WaitForSeconds(.5f);
-        star.StarFly(pos, 15);
-        girl.IncreasStar(15);
+        star.StarFly(pos, toolFinishStarCount);
+        girl.IncreasStar(toolFinishStarCount);
     }
 
     public void OnMaskBackClick()
@@ -228,8 +228,8 @@ public class Stage3 : StageBase
         toolList[3].GetChild(0).GetChild(0).gameObject.SetActive(true);
         toolList[3].GetChild(0).gameObject.GetComponent<UGUIDrag>().enabled = false;
         PlayToolPs(toolList[3].position);
-        star.StarFly(toolList[3].position, 15);
-        girl.IncreasStar(15);
+        star.StarFly(toolList[3].position, toolFinishStarCount);
+        girl.IncreasStar(toolFinishStarCount);
 
         if (isStageFinish())
         {
@@ -241,10 +241,10 @@ public class Stage3 : StageBase
     {
         go.GetComponent<UGUIDrag>().enabled = false;
         _isStepFinish[2] = true;
-        toolList[2].GetChild(0).GetChild(0).gameObject.SetActive(true); ;
+        toolList[2].GetChild(0).GetChild(0).gameObject.SetActive(true);
         StartCoroutine(PlayPsDelay(toolList[2]));
-        star.StarFly(go.transform.position, 15);
-        girl.IncreasStar(15);
+        star.StarFly(go.transform.position, toolFinishStarCount);
+        girl.IncreasStar(toolFinishStarCount);
 
         if (isStageFinish())
         {
@@ -255,8 +255,7 @@ public class Stage3 : StageBase
     public void OnChooseFacialMaskDefault()
     {
         ShowMaskBackButton();
-        int _index = 1;
-        girl.OnChangemask(_index);
+        girl.OnChangemask(1);
     }
 
     public void OnChooseFacialMask(GameObject go)
@@ -271,8 +270,8 @@ public class Stage3 : StageBase
     {
         go.GetComponent<UGUIDrag>().OnEndDrag(null);
         go.GetComponent<UGUIDrag>().enabled = false;
-        star.StarFly(go.transform.position, 15);
-        girl.IncreasStar(15);
+        star.StarFly(go.transform.position, toolFinishStarCount);
+        girl.IncreasStar(toolFinishStarCount);
         OnToolBarMoveOut(_toolBar); 
         AudioManager.Instance.PlaySoundEffect("VO/3 - tools/spa/Face steaming is so relaxing");
         Vector3 origin = steam.transform.position;
