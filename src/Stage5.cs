@@ -201,7 +201,7 @@ public class Stage5 : StageBase
         Rect r = new Rect(Vector2.zero, new Vector2(width, height));
 
         // Random.Range with int arguments excludes the upper bound, so this adds 500 to 1999 fans.
-        girl.fansCount += (int)UnityEngine.Random.Range(500, 2000);
+        girl.fansCount += UnityEngine.Random.Range(500, 2000);
         girl.Save();
 
         shareView.Show();
@@ -341,7 +341,6 @@ public class Stage5 : StageBase
     public void InitEffectTool()
     {
         Image img = effectTool.GetChild(1).gameObject.GetComponent<Image>();
-        DynamicAsset dyn = effectTool.GetChild(1).gameObject.GetComponent<DynamicAsset>();
         // This uses the same name-to-index rule as OnMakeSurePic. It must run after _choosePic is
         // set.
         img.overrideSprite = Sprite.Create(_texs[int.Parse(_choosePic.name.Substring(5)) - 1], can.pixelRect, new Vector2(0.5f, 0.5f));
@@ -510,8 +509,8 @@ public class Stage5 : StageBase
 
     public void CreateBox()
     {
-        // The int overload of Random.Range excludes 2's successor bound, so each wave spawns 1 or
-        // 2 boxes.
+        // The int overload of Random.Range excludes its upper bound, so each wave spawns 1 or 2
+        // boxes.
         int num = Random.Range(1, 3);
 
         // After a photo box has been counted for photoExsitTime seconds, another photo box may
