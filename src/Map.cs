@@ -11,10 +11,10 @@ public class Map : MonoBehaviour
 {
 	public enum Stage
 	{
-		dressUp = 0,
-		makeUp = 1,
-		hair = 2,
-		spa = 3
+		makeUp = 0,
+		dressUp = 1,
+		spa = 2,
+		hair = 3
 	}
 
 	public Girl girl;
@@ -490,25 +490,25 @@ public class Map : MonoBehaviour
 
 		// Stage enum values are used as array indexes. Index 4, the photo shoot, has no enum
 		// member. Each VO duration must match its clip, because the scene load waits that long.
-		_strSelectAnim [(int)Stage.dressUp] = "girl_front_talk_Upgrademymakeupskill";
-		_strSelectVO [(int)Stage.dressUp] = "VO/2 - guide/6 - Upgrade my makeup skill, will help me look better when taking pictures";
-		_voDuration [(int)Stage.dressUp] = 4.366f;
-		_strText [(int)Stage.dressUp] = "Upgrade my makeup skill, will help me look better when taking pictures.";
+		_strSelectAnim [(int)Stage.makeUp] = "girl_front_talk_Upgrademymakeupskill";
+		_strSelectVO [(int)Stage.makeUp] = "VO/2 - guide/6 - Upgrade my makeup skill, will help me look better when taking pictures";
+		_voDuration [(int)Stage.makeUp] = 4.366f;
+		_strText [(int)Stage.makeUp] = "Upgrade my makeup skill, will help me look better when taking pictures.";
 
-		_strSelectAnim [(int)Stage.hair] = "girl_front_talk_Facialproblemsalways";
-		_strSelectVO [(int)Stage.hair] = "VO/2 - guide/7 - Facial problems always trouble girls. I need to keep my skin clean every day";
-		_voDuration [(int)Stage.hair] = 5.425f;
-		_strText [(int)Stage.hair] = "Facial problems always trouble girls. I need to keep my skin clean every day.";
+		_strSelectAnim [(int)Stage.spa] = "girl_front_talk_Facialproblemsalways";
+		_strSelectVO [(int)Stage.spa] = "VO/2 - guide/7 - Facial problems always trouble girls. I need to keep my skin clean every day";
+		_voDuration [(int)Stage.spa] = 5.425f;
+		_strText [(int)Stage.spa] = "Facial problems always trouble girls. I need to keep my skin clean every day.";
 
-		_strSelectAnim [(int)Stage.spa] = "girl_front_talk_Anewhairstylewill";
-		_strSelectVO [(int)Stage.spa] = "VO/2 - guide/8 - A new hairstyle will match your every day mood. And also, hair is essential for your overall style";
-		_voDuration [(int)Stage.spa] = 6.823f;
-		_strText [(int)Stage.spa] = "A new hairstyle will match your every day mood. And also, hair is essential for your overall style.";
+		_strSelectAnim [(int)Stage.hair] = "girl_front_talk_Anewhairstylewill";
+		_strSelectVO [(int)Stage.hair] = "VO/2 - guide/8 - A new hairstyle will match your every day mood. And also, hair is essential for your overall style";
+		_voDuration [(int)Stage.hair] = 6.823f;
+		_strText [(int)Stage.hair] = "A new hairstyle will match your every day mood. And also, hair is essential for your overall style.";
 
-		_strSelectAnim [(int)Stage.makeUp] = "girl_front_talk_Trendyorsweet";
-		_strSelectVO [(int)Stage.makeUp] = "VO/2 - guide/9 - Trendy or sweet Edgy or princess That's all great dress up styles!";
-		_voDuration [(int)Stage.makeUp] = 5.364f;
-		_strText [(int)Stage.makeUp] = "Trendy or sweet. Edgy or princess. That's all great dress up styles!";
+		_strSelectAnim [(int)Stage.dressUp] = "girl_front_talk_Trendyorsweet";
+		_strSelectVO [(int)Stage.dressUp] = "VO/2 - guide/9 - Trendy or sweet Edgy or princess That's all great dress up styles!";
+		_voDuration [(int)Stage.dressUp] = 5.364f;
+		_strText [(int)Stage.dressUp] = "Trendy or sweet. Edgy or princess. That's all great dress up styles!";
 
 		_strSelectAnim [4] = "girl_front_talk_Itsthevery1sttime";
 		_strSelectVO [4] = "VO/2 - guide/10 - It's the very 1st-time photo shoot in this competition! I'm ready for it";
