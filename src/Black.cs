@@ -31,8 +31,8 @@ public class Black : MonoBehaviour
                 }
                 // Returns how much of the rim has been cleared, 0 to 1; 0.95 or more counts as
                 // finished.
-                float _num = girl.OnScribleBlackRim(Camera.main.WorldToScreenPoint(gameObject.GetComponent<UGUIDrag>().triggerPos.position), gameObject.GetComponent<UGUIDrag>());
-                if (_num >= 0.95f)
+                float progress = girl.OnScribleBlackRim(Camera.main.WorldToScreenPoint(gameObject.GetComponent<UGUIDrag>().triggerPos.position), gameObject.GetComponent<UGUIDrag>());
+                if (progress >= 0.95f)
                 {
                     _isFinish = true;
                 }

@@ -51,7 +51,7 @@ public class Drier : MonoBehaviour
 					_tempEffect = cols[i].gameObject.GetComponent<ShakeEffect>();
 					_tempEffect.Play();
 				}
-				Sides tempSide = _curSide;
+				Sides previousSide = _curSide;
 				// A world x at or above 0.5 counts as leftside, which plays the "_r" clip.
 				if (transform.position.x >= 0.5f)
 				{
@@ -62,7 +62,7 @@ public class Drier : MonoBehaviour
 					_curSide = Sides.rightside;
 				}
 				// The clip is replayed only when the side changes, not on every hover call.
-				if (tempSide != _curSide)
+				if (previousSide != _curSide)
 				{
 					if (_curSide == Sides.leftside)
 					{

@@ -49,7 +49,7 @@ public class Stage4 : StageBase
 
 	private bool[] _isSubStepFinish;
 
-	private Vector3 _posTemp;
+	private Vector3 _tangtuStartPos;
 	private bool _isRolling = false;
 	private int _rollCount = 0;
 	private int _curStep = 0;
@@ -256,7 +256,7 @@ public class Stage4 : StageBase
 			return;
 		_isRolling = true;
 		// The collider name is the clip suffix, e.g. "1" plays "girl_back_straight1".
-		int rightSide = int.Parse(go.name);
+		int spot = int.Parse(go.name);
 
 		// Disabling this collider stops the same spot being rolled twice. _isRolling blocks every
 		// other spot until EnableRollDrag runs 2.1 s later.
@@ -270,7 +270,7 @@ public class Stage4 : StageBase
 		dragForRoll.gameObject.SetActive(false);
 
 		AudioManager.Instance.PlaySoundEffect("Sounds/Sounds/Pour Cereal");
-		girlAnim.Play("girl_back_straight" + rightSide);
+		girlAnim.Play("girl_back_straight" + spot);
 		_rollCount++;
 		Invoke("EnableRollDrag", 2.1f);
 	}
@@ -343,7 +343,7 @@ public class Stage4 : StageBase
 		checkStarCount(go.transform.position);
 
 		// Saved so OnTangtuFinish can return the steamer to where it started.
-		_posTemp = Tangtu.position;
+		_tangtuStartPos = Tangtu.position;
 		Tangtu.DOMove(TangtuPos.position, 0.5f).OnComplete(() =>
 		{
 			psForTangtu.Play();
@@ -364,7 +364,7 @@ public class Stage4 : StageBase
 
 		AudioManager.Instance.StopMusicByPath("Sounds/Sounds/hairSteam");
 
-		Tangtu.DOMove(_posTemp, 0.5f).OnComplete(() =>
+		Tangtu.DOMove(_tangtuStartPos, 0.5f).OnComplete(() =>
 		{
 
 			FingerScript.doUpdownFinger(finger, waterPos.position);
