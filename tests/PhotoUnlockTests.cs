@@ -5,7 +5,7 @@ using Xunit;
 
 public class PhotoUnlockTests
 {
-	// ---- job 9: the photo shoot ----
+	// ---- the photo shoot ----
 
 	[Fact]
 	public void PhotoShoot_BoxGameTakesThreePhotos_ChosenPhotoIsDecorated_FinishSharesWithNewFans ()
@@ -255,7 +255,7 @@ public class PhotoUnlockTests
 		Player.MouseUp (p);
 	}
 
-	// ---- job 10: unlocks and purchases ----
+	// ---- unlocks and purchases ----
 
 	[Fact]
 	public void Unlocks_LockShowsUntilDayUnlockOrPaidPurchase_UnpaidPurchaseUnlocksNothing ()
